@@ -1,0 +1,70 @@
+using UnityEngine;
+
+public class CenterDown : MonoBehaviour
+{
+    /// <summary>
+    /// Set once the row passes y -340, and after that an empty row destroys itself.
+    /// </summary>
+    private bool iscreat;
+    public E_Down _Down;
+    bool Bool = false;
+
+    private void OnEnable()
+    {
+        iscreat = false;
+        EventCenter.AddListener(EGameEvet.Event_BoomAllEnemy, SetBool);
+        EventCenter.AddListener(EGameEvet.StopMap, SetBool);
+        // Registered on enable and removed only in OnDestroy, so a row disabled without being
+        // destroyed stays in the list.
+        SingLeton<MainData>.Instance.List_CenterDown.Add(transform);
+    }
+
+    private void FixedUpdate()
+    {
+        // Both branches give 2, so the row drops 2 units every physics tick whatever its mode.
+        transform.GetComponent<RectTransform>().anchoredPosition -= new Vector2(0, _Down == E_Down.nochanllenge ? 2 : 2);
+        if (transform.GetComponent<RectTransform>().anchoredPosition.y < -340 && !iscreat)
+        {
+            iscreat = true;
+            // Only non-challenge rows ask for the next row to spawn.
+            if (_Down == E_Down.nochanllenge)
+            {
+                EventCenter.Broadcast(EGameEvet.Event_Down);
+            }
+        }
+
+        if (this.transform.childCount == 0 && iscreat)
+        {
+            Destroy(transform.gameObject);
+        }
+    }
+
+    private void SetBool()
+    {
+
+        try
+        {
+            Debug.Log(transform.GetComponent<RectTransform>().anchoredPosition.y);
+        }
+        catch (System.Exception e)
+        {
+        }
+
+        // After a bomb or stop, the row is destroyed as soon as it has no children, even above
+        // -340.
+        Bool = true;
+    }
+
+    private void Update()
+    {
+        if (Bool && gameObject.transform.childCount <= 0)
+        {
+            Destroy(transform.gameObject);
+        }
+    }
+
+    private void OnDestroy()
+    {
+        SingLeton<MainData>.Instance.List_CenterDown.Remove(transform);
+    }
+}

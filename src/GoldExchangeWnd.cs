@@ -1,0 +1,170 @@
+using System.Collections.Generic;
+using UnityEngine;
+using System.Numerics;
+using DG.Tweening;
+using UnityEngine.UI;
+
+
+/// <summary>
+/// Lets the player pick a gold amount in steps and pay for it in diamonds at a rate of
+/// _double2Level*10 gold per diamond; nothing is applied until End runs.
+/// </summary>
+public class GoldExchangeWnd : BaseWnd
+{
+    BigInteger _glod = 0;
+    float _dmd=0;
+    int _double2Level;
+    UnityEngine.EventSystems.EventTrigger addtrigger;
+    UnityEngine.EventSystems.EventTrigger subtrigger;
+    public override void Initial()
+    {
+        GetControl<Button>("Add").onClick.AddListener(()=>{Add();});
+        GetControl<Button>("Sub").onClick.AddListener(()=>{Sub();});
+        GetControl<Button>("CloseBtn").onClick.AddListener(Close);
+        GetControl<Button>("Button").onClick.AddListener(End);
+        // Press-and-hold support: PointerDown starts a repeat after a short delay and PointerUp
+        // stops it, on top of the normal single-click step.
+        addtrigger= GetControl<Button>("Add").gameObject.AddComponent<UnityEngine.EventSystems.EventTrigger>();
+        addtrigger.triggers =new List<UnityEngine.EventSystems.EventTrigger.Entry>(); 
+        UnityEngine.EventSystems.EventTrigger.Entry entry = new UnityEngine.EventSystems.EventTrigger.Entry();
+        entry.eventID = UnityEngine.EventSystems.EventTriggerType.PointerDown;
+        entry.callback = new UnityEngine.EventSystems.EventTrigger.TriggerEvent();
+        UnityEngine.Events.UnityAction<UnityEngine.EventSystems.BaseEventData> unityAction = new UnityEngine.Events.UnityAction<UnityEngine.EventSystems.BaseEventData>(OpenLongOnClick);
+        entry.callback.AddListener(unityAction);
+        addtrigger.triggers.Add(entry);
+        UnityEngine.EventSystems.EventTrigger.Entry entry2 = new UnityEngine.EventSystems.EventTrigger.Entry();
+        entry2.eventID = UnityEngine.EventSystems.EventTriggerType.PointerUp;
+        entry2.callback = new UnityEngine.EventSystems.EventTrigger.TriggerEvent();
+        UnityEngine.Events.UnityAction<UnityEngine.EventSystems.BaseEventData> unityAction2 = new UnityEngine.Events.UnityAction<UnityEngine.EventSystems.BaseEventData>(StopLongOnClick);
+        entry2.callback.AddListener(unityAction2);
+        addtrigger.triggers.Add(entry2);
+
+         subtrigger= GetControl<Button>("Sub").gameObject.AddComponent<UnityEngine.EventSystems.EventTrigger>();
+        subtrigger.triggers =new List<UnityEngine.EventSystems.EventTrigger.Entry>(); 
+        UnityEngine.EventSystems.EventTrigger.Entry entr3 = new UnityEngine.EventSystems.EventTrigger.Entry();
+        entr3.eventID = UnityEngine.EventSystems.EventTriggerType.PointerDown;
+        entr3.callback = new UnityEngine.EventSystems.EventTrigger.TriggerEvent();
+        UnityEngine.Events.UnityAction<UnityEngine.EventSystems.BaseEventData> unityAction3 = new UnityEngine.Events.UnityAction<UnityEngine.EventSystems.BaseEventData>(OpenLongOnClickSub);
+        entr3.callback.AddListener(unityAction3);
+        subtrigger.triggers.Add(entr3);
+        UnityEngine.EventSystems.EventTrigger.Entry entr4 = new UnityEngine.EventSystems.EventTrigger.Entry();
+        entr4.eventID = UnityEngine.EventSystems.EventTriggerType.PointerUp;
+        entr4.callback = new UnityEngine.EventSystems.EventTrigger.TriggerEvent();
+        UnityEngine.Events.UnityAction<UnityEngine.EventSystems.BaseEventData> unityAction4 = new UnityEngine.Events.UnityAction<UnityEngine.EventSystems.BaseEventData>(StopLongOnClickSub);
+        entr4.callback.AddListener(unityAction4);
+        subtrigger.triggers.Add(entr4);
+    }
+    public override void InitModel()
+    {
+        _glod=0;
+        _dmd=0;
+        // Rate factor is the squared game level, floored at 1 so the divisor in refresh is never
+        // zero; level 3 gives 9, i.e. 90 gold per diamond.
+        _double2Level=(int)Mathf.Max(1f,(float)(SingLeton<MainData>.Instance.GameData.Level*SingLeton<MainData>.Instance.GameData.Level));
+         View();
+    }
+    void End()
+    {
+        // Commits the chosen exchange and resets the selection, so a second press with nothing
+        // chosen changes no balance.
+        SingLeton<MainData>.Instance.GameData.Glod+=_glod;
+        SingLeton<MainData>.Instance.PlayerDataDmdCoin-=_dmd;
+        _glod=0;
+        _dmd=0;
+        View();
+    }
+    void Add(object[] objs=null)
+    {
+        Debug.Log("sadas");
+        var oldglod=_glod;
+        // Step is the larger of one base unit and a tenth of the current amount, so holding speeds
+        // up; at level 2 (rate 4) steps are 40 until 400, then 10%.
+        _glod+=BigInteger.Max(_double2Level*10,_glod/10);
+        // Reject a step whose gold would cost more diamonds than the player has; the value is
+        // restored rather than clamped to the maximum.
+        if(_glod>(BigInteger)SingLeton<MainData>.Instance.PlayerDataDmdCoin*_double2Level *10)
+        {
+           _glod= oldglod;
+        }
+        refresh();
+    }
+    void Sub(object[] objs=null)
+    {
+        var oldglod=_glod;
+        // Same step rule as Add; a step that would go below zero is undone, so the amount stays at
+        // its last value instead of reaching exactly zero.
+        _glod-=BigInteger.Max(_double2Level*10,_glod/10);
+       
+        if(_glod<0)
+        {
+            _glod= oldglod;
+        }
+         refresh();
+    }
+    void refresh()
+    {
+        // Diamond cost truncated to two decimals via integer division; 150 gold at rate 40 gives
+        // 15000/40 = 375, shown as 3.75.
+        _dmd=(float)((float)(_glod*100/( _double2Level*10)))/100;
+        View();
+    }
+    void View()
+    {
+        SelfTransform.Find("MainPanel/Image/InputField").GetComponent<InputField>().text=BigIntegers.GetStr(_glod);
+        GetControl<Text>("DmdTxt").text=_dmd.ToString();
+    }
+    /// <summary>
+    /// Arms a 0.2 s delay; only if still held does the 0.01 s repeat of Add begin.
+    /// </summary>
+    void OpenLongOnClick(UnityEngine.EventSystems.BaseEventData eventData)
+    {
+    
+        onclick=   Timer.DelayCallBack(0.2f,true,OpenLongOnClick);
+    }
+    TimerEvent onclick;
+    TimerEvent  evet;
+    void OpenLongOnClick(object[] objs)
+    {
+     evet=  Timer.CallBackOfIntervalTimer(0.01f,true,Add);
+    }
+      /// <summary>
+      /// Stops both the pending delay and the repeat, since release may come before or after the
+      /// delay fires.
+      /// </summary>
+      void StopLongOnClick(UnityEngine.EventSystems.BaseEventData eventData)
+    {
+        if(onclick!=null)
+       {
+          Timer.DestroyTimer(onclick);
+       }
+         if(evet!=null)
+       {
+          Timer.DestroyTimer(evet);
+       }
+     
+    }
+
+     void OpenLongOnClickSub(UnityEngine.EventSystems.BaseEventData eventData)
+    {
+    
+        subevet=   Timer.DelayCallBack(0.2f,true,OpenLongOnClickSub);
+    }
+    TimerEvent subOnclick;
+    TimerEvent  subevet;
+    void OpenLongOnClickSub(object[] objs)
+    {
+     subOnclick=  Timer.CallBackOfIntervalTimer(0.01f,true,Sub);
+    }
+      void StopLongOnClickSub(UnityEngine.EventSystems.BaseEventData eventData)
+    {
+        if(subOnclick!=null)
+       {
+          Timer.DestroyTimer(subOnclick);
+       }
+         if(subevet!=null)
+       {
+          Timer.DestroyTimer(subevet);
+       }
+     
+    }
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// 挑战未读红点显示逻辑
+/// </summary>
+public class RedDot_EmailUnReadChanllenge : RedDotBase
+{
+    public override bool ShowRedDot(params object[] objs)
+    {
+        // The arguments are ignored. RedTest writes this flag on every timer refresh.
+        return MailManager.Instance.IsChanllengeRedDot();
+    }
+}

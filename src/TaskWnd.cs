@@ -1,0 +1,233 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class TaskWnd : BaseWnd
+{
+    public override void Initial()
+    {
+        GetControl<Button>("CloseBtn").onClick.AddListener(Close);
+        GetControl<Toggle>("TglAchievement").onValueChanged.AddListener(ViewAchievement);
+        GetControl<Toggle>("TglTask").onValueChanged.AddListener(ViewTask);
+        sVTask = SelfTransform.Find("MainPanel/SVTask");
+        sVAchievement = SelfTransform.Find("MainPanel/SVAchievement");
+        //任务跳转
+        GetControl<Button>("Btn2Goto1").onClick.AddListener(() => { Close(); SingLeton<WindowSys>.Instance.OpenWnd<SignWnd>(); });
+        GetControl<Button>("Btn2Goto2").onClick.AddListener(() => { Close(); SingLeton<WindowSys>.Instance.OpenWnd<DialWnd>(); });
+        GetControl<Button>("Btn2Goto3").onClick.AddListener(() => { Close(); SingLeton<WindowSys>.Instance.OpenWnd<RedEnvelopeWnd>(); });
+        GetControl<Button>("Btn2Goto4").onClick.AddListener(() => { Close(); SingLeton<WindowSys>.Instance.OpenWnd<ShopWnd>(); });
+        GetControl<Button>("Btn2Goto5").onClick.AddListener(() => { Close(); SingLeton<WindowSys>.Instance.OpenWnd<AutomaticWnd>(); });
+        GetControl<Button>("Btn2Goto6").onClick.AddListener(() => { Close(); SingLeton<WindowSys>.Instance.OpenWnd<TimeSpeedWnd>(); });
+
+        //成就
+        for (int i = 1; i <= 8; i++)
+        {
+            int n = i;
+            SetAchievementMax(i, true);
+            SelfTransform.Find(str_1 + i + "/Button").GetComponent<Button>().onClick.AddListener(()=> { EventAchievement(n); });
+        }
+        ViewAchievement(false);
+        ViewTask(true);
+        EventOnClick();
+    }
+    string str_1 = "MainPanel/SVAchievement/Viewport/Content/Achievement";
+    public override void InitModel()
+    {
+        //任务
+        UpdataViewTask(1, 1);
+        UpdataViewTask(2, 1);
+        UpdataViewTask(3, 1);
+        UpdataViewTask(4, 20);
+        UpdataViewTask(5, 3);
+        UpdataViewTask(6, 3);
+        TaskMaxSlider();
+        //成就
+        Achievement();
+    }
+    Transform sVTask;
+    Transform sVAchievement;
+    void ViewAchievement(bool ison)
+    {
+        sVAchievement.gameObject.SetActive(ison);
+    }
+    void ViewTask(bool ison)
+    {
+        sVTask.gameObject.SetActive(ison);
+    }
+
+
+
+    void UpdataViewTask(int index, int progress)
+    {
+        //是否领取 进度
+        int num = SingLeton<MainData>.Instance.GameData.taskProgress[index - 1];
+        SetBtnGetAward(index, num >= progress);
+        SetTaskGoto(index, (num < progress) && (num > -1));
+        SetTrue2Dask(index, num == -1);
+        if (num == -1)
+        {
+            GetControl<Slider>("Slider" + index).transform.Find("BackGroundTxt").GetComponent<Text>().text = progress + "/" + progress;
+            GetControl<Slider>("Slider" + index).value = 1;
+            return;
+        }
+        GetControl<Slider>("Slider" + index).value = (float)num / (float)progress;
+        GetControl<Slider>("Slider" + index).transform.Find("BackGroundTxt").GetComponent<Text>().text = num + "/" + progress; ;
+
+    }
+    void TaskMaxSlider()
+    {
+        int Max = 0;
+        for (int i = 0; i < 6; i++)
+        {
+            if (SingLeton<MainData>.Instance.GameData.taskProgress[i] == -1)
+                Max++;
+        }
+
+        GetControl<Image>("TaskSlider").fillAmount = Max / 6f;
+
+        if (Max == 6 && SingLeton<MainData>.Instance.GameData.BoxIson == false)
+        {
+            GetControl<Button>("TaskMaxBox").onClick.AddListener(OnClickEventGetMaxD);
+            GetControl<Image>("TaskMaxBox").gameObject.GetComponent<Animator>().SetBool("PlayAni", true);
+        }
+        else
+        {
+
+            GetControl<Button>("TaskMaxBox").onClick.RemoveListener(OnClickEventGetMaxD);
+            GetControl<Image>("TaskMaxBox").gameObject.GetComponent<Animator>().SetBool("PlayAni", false);
+
+        }
+    }
+
+    void OnClickEventGetMaxD()
+    {
+        MonoSingleton<UICurrencyCollect>.Instance.Paly(E_TipsAni.Dmd, SelfTransform, 500);
+        SingLeton<MainData>.Instance.GameData.BoxIson = true;
+        this.InitModel();
+    }
+    void EventOnClick()
+    {
+        for (int i = 1; i < 7; i++)
+        {
+            int n = i;
+            GetControl<Button>("BtnGetAward" + i).onClick.AddListener(() => { GetDiamond(n); });
+
+        }
+    }
+    void GetDiamond(int n)
+    {
+        MonoSingleton<UICurrencyCollect>.Instance.Paly(E_TipsAni.Dmd, SelfTransform, 100);
+        SingLeton<MainData>.Instance.GameData.taskProgress[n - 1] = -1;
+        this.InitModel();
+    }
+    void SetTaskGoto(int index, bool ison)
+    {
+        GetControl<Button>("Btn2Goto" + index).gameObject.SetActive(ison);
+    }
+    void SetBtnGetAward(int index, bool ison)
+    {
+        GetControl<Button>("BtnGetAward" + index).gameObject.SetActive(ison);
+    }
+    void SetTrue2Dask(int index, bool ison)
+    {
+        GetControl<Image>("True2Dask" + index).gameObject.SetActive(ison);
+    }
+
+    void SetAchievementMax(int index, bool ison)
+    {
+        GetControl<Image>("Achievement" + index).transform.Find("TrueArea").gameObject.SetActive(!ison);
+        GetControl<Image>("Achievement" + index).transform.Find("FalseArea").gameObject.SetActive(ison);
+    }
+    void SetAchievementBtnAndSilder(int index, bool ison, bool allfalse = false)
+    {
+        SelfTransform.Find("MainPanel/SVAchievement/Viewport/Content/Achievement" + index + "/Slider").gameObject.SetActive(ison);
+        SelfTransform.Find("MainPanel/SVAchievement/Viewport/Content/Achievement" + index + "/Button").gameObject.SetActive(!ison);
+        if (allfalse)
+        {
+            SelfTransform.Find("MainPanel/SVAchievement/Viewport/Content/Achievement" + index + "/Slider").gameObject.SetActive(false);
+            SelfTransform.Find("MainPanel/SVAchievement/Viewport/Content/Achievement" + index + "/Button").gameObject.SetActive(false);
+        }
+    }
+    void SetAchievementStr(int index, string str)
+    {
+        GetControl<Text>("TaskTxt" + index).text = str;
+    }
+    void Achievement()
+    {
+        for (int i = 1; i < 9; i++)
+        {
+
+            Achievemt achievemtSole = SingLeton<MainData>.Instance.GameData.achievemtps[i - 1];
+            SelfTransform.Find("MainPanel/SVAchievement/Viewport/Content/Achievement" + i + "/JBBG/TxtIndex").GetComponent<Image>().sprite =
+                Resources.Load<Sprite>("png/window-task-cup-" + achievemtSole.achilevel);//杯子图片
+            int n;
+            int n1;
+            int n2;
+            bool ack;
+            string Strtask;
+            int Max;
+            Strtask = DataSys.SetAchievementsilder(i, achievemtSole.achilevel, out Max, out n, out ack);
+            SetAchievementMax(i, n < achievemtSole.achilevel);
+            DataSys.AchievenmtGetD(i, achievemtSole.achilevel, out n1, out n2);//奖励数量
+            SelfTransform.Find("MainPanel/SVAchievement/Viewport/Content/Achievement" + i + "/TrueArea/CoinTxtGroup/CoinTxt").GetComponent<Text>().text = "x" + n1.ToString();//完成奖励碎片数量钻石数量
+            SelfTransform.Find("MainPanel/SVAchievement/Viewport/Content/Achievement" + i + "/TrueArea/SuperTxtGroup/SuperTxt").GetComponent<Text>().text = "x" + n2.ToString();//完成奖励碎片数量钻石数量
+            bool Last = achievemtSole.number < Max && !(achievemtSole.number == -1);//成就是否未完成
+            SetAchievementBtnAndSilder(i, Last);//此处设定 成就未完成
+            if (n < achievemtSole.achilevel)//成就全部完成
+            {
+                SetAchievementBtnAndSilder(i, true, true);
+                SetAchievementStr(i, Strtask);
+            }
+            else
+            {
+                SetAchievementStr(i, Strtask);
+            }
+            SelfTransform.Find("MainPanel/SVAchievement/Viewport/Content/Achievement" + i + "/Slider").GetComponent<Slider>().value = (float)achievemtSole.number / (float)Max;//Slidet 当前数值
+            SelfTransform.Find("MainPanel/SVAchievement/Viewport/Content/Achievement" + i + "/Slider/AchievementNumber").GetComponent<Text>().text = achievemtSole.number.ToString() + "/" + Max.ToString();//Slidet UI
+        }
+        PowerSliderView();
+    }
+    void EventAchievement(int n)
+    {
+        int Coin;
+        int Super;
+        DataSys.AchievenmtGetD(n - 1, SingLeton<MainData>.Instance.GameData.achievemtps[n - 1].achilevel, out Super, out Coin);//奖励数量
+        SingLeton<MainData>.Instance.GameData.achievemtps[n - 1].number = 0;
+        SingLeton<MainData>.Instance.GameData.achievemtps[n - 1].achilevel = SingLeton<MainData>.Instance.GameData.achievemtps[n - 1].achilevel + 1;
+
+        Achievement();
+        MonoSingleton<Package>.Instance.FlyCoinAni(SelfTransform.Find("MainPanel/SVAchievement/Viewport/Content/Achievement" + n + "/TrueArea/SuperTxtGroup/SuperTxt/CoinBG").transform,
+                Resources.Load<GameObject>("Prefabs/UIObj/PowerIcon"),
+                    "Canvas/View/TaskWnd(Clone)/MainPanel/SVAchievement/AchievementMaxSlider/AchievementMaxBox", 1, () =>
+                     {
+                         SingLeton<MainData>.Instance.GameData.PowerCoin = SingLeton<MainData>.Instance.GameData.PowerCoin + Coin;
+                         Achievement();
+                     });
+    }
+    void PowerSliderView()
+    {
+        float TaskSlider;
+        int M;
+        DataSys.AchievementNeedData(out TaskSlider, out M);
+        GetControl<Image>("AchievementSlider").fillAmount = TaskSlider;
+        if (TaskSlider == 1)
+        {
+            GetControl<Button>("AchievementMaxBox").onClick.AddListener(EventAchiBox);
+            GetControl<Image>("AchievementMaxBox").gameObject.GetComponent<Animator>().SetBool("PlayAni", true);
+
+        }
+
+        else
+        {
+            GetControl<Button>("AchievementMaxBox").onClick.RemoveAllListeners();
+            GetControl<Image>("AchievementMaxBox").gameObject.GetComponent<Animator>().SetBool("PlayAni", false);
+        }
+
+    }
+
+    void EventAchiBox()
+    {
+        DataSys.GetAchievementBox();
+        Achievement();
+        InitModel();
+    }
+}
