@@ -68,7 +68,7 @@ class ConcreteCreator4: I_Creator
         SingLeton<MainData>.Instance.PlayerDataDmdCoin += mshootDmd;
         // Diamonds are reported to the network only for a logged-in user; guests keep the local
         // count.
-        if (MonoSingleton<NetSys>.Instance.userInfo != null) { MonoSingleton<NetSys>.Instance.DmdGet(mshootDmd); }
+        if (MonoSingleton<NetSys>.Instance.userInfo != null) { MonoSingleton<NetSys>.Instance.DmdGet(mshootDmd, null); }
     }
 }
 

@@ -2,6 +2,7 @@ using System;
 using System.Numerics;
 using DG.Tweening;
 using UnityEngine;
+using Vector3 = UnityEngine.Vector3;
 using UnityEngine.UI;
 
 public class Attack : MonoBehaviour

@@ -25,7 +25,7 @@ public class MainData : SingLeton<MainData>
             {
                 // CreatGameData is expected to set gameData through the setter; if it does not,
                 // this getter returns null.
-                MonoSingleton<DataSavaSys>.Instance.CreatGameData();
+                MonoSingleton<DataSavaSys>.Instance.CreatGameData(false);
             }
             return gameData;
         }

@@ -14,7 +14,7 @@ public class MainWnd : BaseWnd
     public GameObject homeredparent;
     public override void Initial()
     {
-        MonoSingleton<GameControl>.Instance.CloseNetLoading();
+        MonoSingleton<GameControl>.Instance.CloseNetLoading(null);
         if (homeredparent == null)
         {
             homeredparent = GetControl<Button>("homeRed").transform.parent.gameObject;
@@ -115,7 +115,7 @@ public class MainWnd : BaseWnd
         // Chinese builds go to cash withdrawal; others open the diamond-to-gold exchange.
         if (LanguageSys.isChineseVersion)
         {
-            MonoSingleton<GameControl>.Instance.StateOpenWnd(() => SingLeton<WindowSys>.Instance.OpenWnd<WithdrawaWnd>());
+            MonoSingleton<GameControl>.Instance.StateOpenWnd(() => SingLeton<WindowSys>.Instance.OpenWnd<WithdrawaWnd>(), 2);
         }
         else
         {
@@ -187,7 +187,7 @@ public class MainWnd : BaseWnd
     void OnClickHandBtn()
     {
 
-        MonoSingleton<GameControl>.Instance.StateOpenWnd(() => SingLeton<WindowSys>.Instance.OpenWnd<LogOutWnd>());
+        MonoSingleton<GameControl>.Instance.StateOpenWnd(() => SingLeton<WindowSys>.Instance.OpenWnd<LogOutWnd>(), 2);
     }
 
 

@@ -70,7 +70,7 @@ public class NewWnd : BaseWnd
     /// </summary>
     void AniPlay(Transform trans1)
     {
-        var trans2 = Instantiate(trans1.gameObject);
+        var trans2 = UnityEngine.Object.Instantiate(trans1.gameObject);
         trans2.transform.SetParent(trans1.parent, false);
         trans2.transform.position = trans1.transform.position;
 
@@ -81,7 +81,7 @@ public class NewWnd : BaseWnd
         s.Insert(0, trans1.DOLocalMoveX(0, 0.2f));
         s.Insert(0, trans2.transform.DOLocalMoveX(0, 0.2f).OnComplete(() =>
         {
-            Destroy(trans2.gameObject);
+            UnityEngine.Object.Destroy(trans2.gameObject);
             SingLeton<MusicMgr>.Instance.PlaySound("UnLockWorkStation", false);
             MonoSingleton<Package>.Instance.PlayEffect(trans1, "particle_mergeWnd1");
             MonoSingleton<Package>.Instance.PlayEffect(trans1, "particle_mergeWnd2");
@@ -134,7 +134,7 @@ public class NewWnd : BaseWnd
         // reference, and the catch just logs it.
         try
         {
-            if (_effect.gameObject != null) Destroy(_effect.gameObject);
+            if (_effect.gameObject != null) UnityEngine.Object.Destroy(_effect.gameObject);
         }
         catch (Exception e)
         {

@@ -128,7 +128,7 @@ public class Package : MonoSingleton<Package>
                                 SingLeton<MainData>.Instance.PlayerDataDmdCoin += (float)robotAward;
                                 if (MonoSingleton<NetSys>.Instance.userInfo != null)
                                 {
-                                    MonoSingleton<NetSys>.Instance.DmdGet((float)robotAward);
+                                    MonoSingleton<NetSys>.Instance.DmdGet((float)robotAward, null);
                                 }
                                 SingLeton<MainData>.Instance.GameData.MaxLevel += 1;
                             }
@@ -194,7 +194,7 @@ public class Package : MonoSingleton<Package>
                                 SingLeton<MainData>.Instance.PlayerDataDmdCoin += (float)robotAward;
                                 if (MonoSingleton<NetSys>.Instance.userInfo != null)
                                 {
-                                    MonoSingleton<NetSys>.Instance.DmdGet((float)robotAward);
+                                    MonoSingleton<NetSys>.Instance.DmdGet((float)robotAward, null);
                                 }
                                 SingLeton<MainData>.Instance.GameData.MaxLevel += 1;
                             }

@@ -75,8 +75,22 @@ namespace UnityEngine
             }
         }
 
-        // 世界单位就是屏幕像素
-        public Vector3 ScreenToWorldPoint(Vector3 position) => position;
+        // 正交相机：半个屏幕高是 orthographicSize 个世界单位，相机位置在屏幕中心
+        public float orthographicSize = 5f;
+
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            float k = Screen.height / (2f * orthographicSize);
+            Vector3 c = transform.position;
+            return new Vector3((position.x - c.x) * k + Screen.width / 2f, (position.y - c.y) * k + Screen.height / 2f, 0f);
+        }
+
+        public Vector3 ScreenToWorldPoint(Vector3 position)
+        {
+            float k = 2f * orthographicSize / Screen.height;
+            Vector3 c = transform.position;
+            return new Vector3((position.x - Screen.width / 2f) * k + c.x, (position.y - Screen.height / 2f) * k + c.y, 0f);
+        }
         public void Render() { }
     }
 

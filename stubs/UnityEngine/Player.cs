@@ -212,7 +212,8 @@ namespace UnityEngine.StandIn
                 string line;
                 if (lines.TryDequeue(out line))
                 {
-                    Console.Out.Write(Execute(line));
+                    // each command's output follows the command itself, so a transcript reads as a session
+                    Console.Out.Write("> " + line + "\n" + Execute(line));
                     Console.Out.Flush();
                 }
                 else if (Volatile.Read(ref eof) && lines.IsEmpty) break;

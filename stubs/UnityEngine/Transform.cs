@@ -127,12 +127,14 @@ namespace UnityEngine
 
     public sealed partial class RectTransformUtility
     {
-        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint) => new Vector2(worldPoint.x, worldPoint.y);
+        // No camera (a Screen Space-Overlay canvas): world units are screen pixels.
+        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint) => cam == null ? (Vector2)worldPoint : (Vector2)cam.WorldToScreenPoint(worldPoint);
 
         public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
         {
-            Vector3 p = rect.position;
-            localPoint = new Vector2(screenPoint.x - p.x, screenPoint.y - p.y);
+            Vector3 w = cam == null ? (Vector3)screenPoint : cam.ScreenToWorldPoint(screenPoint);
+            Vector3 p = rect.position, s = rect.lossyScale;
+            localPoint = new Vector2((w.x - p.x) / s.x, (w.y - p.y) / s.y);
             return true;
         }
     }

@@ -1,0 +1,67 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Four-slot box window, made like FreeMechaWnd: closing grants 4 units (as DialWnd's fourBox),
+/// watching an ad adds diamonds first. Units go only into free storage slots.
+/// </summary>
+public class BigGiftWnd : BaseWnd
+{
+    private uint n;
+
+    private DKListener.NativeReceivedHandler handler;
+    public override void Initial()
+    {
+        GetControl<Button>("CloseBtn").onClick.AddListener(GetMache);
+        GetControl<Button>("Button").onClick.AddListener(() =>
+        {
+            PlayAvdeo(GetDmd);
+        });
+    }
+
+    public override void InitModel()
+    {
+        n = (uint)DataSys.MacheLevel();
+        handler = new DKListener.NativeReceivedHandler(ShowReceiveAD);
+        DKListener.NativeReceivedEvent += handler;
+        DKNativeAds.Load(0);
+        ViewUpdata();
+    }
+
+    private void ShowReceiveAD()
+    {
+        bool isready = DKNativeAds.IsReady();
+        if (isready)
+            DKNativeAds.Show(0.5F, 0.72F);
+        GetControl<Image>("GiftBG").transform.GetComponent<RectTransform>().anchoredPosition = isready ? new Vector2(0, 440) : Vector2.zero;
+        DKListener.NativeReceivedEvent -= handler;
+    }
+
+    private void ViewUpdata()
+    {
+        GetControl<Text>("lgTxt147").text = LanguageSys.GetLanguage(147) + BigIntegers.GetStr(new System.Numerics.BigInteger(SingLeton<MainData>.Instance.PlayerDataDmdCoin)) + "<color=#F5E945>≈" +
+            (MonoSingleton<NetSys>.Instance.userInfo == null ? "0" : Mathf.Max(0, SingLeton<MainData>.Instance.PlayerDataDmdCoin * float.Parse(MonoSingleton<NetSys>.Instance.userInfo.coincashratio)).ToString("f2")) + "元</color>";
+        GetControl<Image>("MechaBG").sprite = Resources.Load<Sprite>("png/mecha-" + n);
+    }
+
+    private void GetMache()
+    {
+        // Closed first so a NewWnd or the storage-full tip opens over the game, not under this window.
+        Close();
+        // GameControl.AddFighter does not check for room; the storage-full tip (177) shows for the rest.
+        for (int i = 0; i < 4 && MonoSingleton<Package>.Instance.IsHavnullTrans4Package(); i++)
+            MonoSingleton<GameControl>.Instance.AddFighter(n);
+    }
+
+    private void GetDmd()
+    {
+        MonoSingleton<UICurrencyCollect>.Instance.Paly(E_TipsAni.Dmd, SelfTransform, 20);
+        GetMache();
+    }
+
+    public override void Close()
+    {
+        base.Close();
+        DKNativeAds.Remove();
+    }
+}
