@@ -383,8 +383,8 @@ public class DataSys
         else if (level == 2)
         {
             fire = 5;
-            Sale = 5;
-            FireSpeed = 0;
+            Sale = 0;
+            FireSpeed = 5;
             return;
         }
         // Dic_privilege keys are 0-based tiers; each tier covers three levels. Level 7 reads p_2 =
@@ -849,8 +849,7 @@ public class DataSys
     public static void GetPrivilege(int level, out BigInteger spend, out int p)
     {
         // The level is 1-based here; after the decrement each tier covers three levels in the
-        // order damage, fire speed, price bonus. This order differs from the other GetPrivilege
-        // overload.
+        // order damage, fire speed, price bonus.
         level--;
         Privilege privilege = SingLeton<MainData>.Instance.Dic_privilege[level / 3];
         p = 0;

@@ -23,9 +23,9 @@ public class Tips2UpRankWnd : BaseWnd
     {
         _listRank = SingLeton<MainData>.Instance.Rank_list;
         _playerData = SingLeton<MainData>.Instance.GameData;
-        DataSys.UpLevel();
         SingLeton<WindowSys>.Instance.GetWnd<UpRankWnd>().Close();
         MonoSingleton<UICurrencyCollect>.Instance.Paly(E_TipsAni.Dmd, SelfTransform, _listRank[(int)_playerData.Level + 1].Spend, false);//飞行动画
+        DataSys.UpLevel();
         this.Close();
     }
 }
