@@ -17,7 +17,7 @@ public class ChallengeAttack : MonoBehaviour
 
     private void OnDisable()
     {
-        Timer.DestroyTimer("AttackWay");
+        Timer.DestroyTimer("AttackTarget");
     }
 
     private float shotSpeed = 1f;

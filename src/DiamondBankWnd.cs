@@ -75,7 +75,7 @@ public class DiamondBankWnd : BaseWnd
             // 12.
             mey = (int)float.Parse(MonoSingleton<NetSys>.Instance.userInfo.hongbao);
         }
-        GetControl<Text>("TxtDrawa").text = "提现金额：" + float.Parse(MonoSingleton<NetSys>.Instance.userInfo.hongbao) + "元";
+        GetControl<Text>("TxtDrawa").text = "提现金额：" + (n == -1 ? float.Parse(MonoSingleton<NetSys>.Instance.userInfo.hongbao) : n) + "元";
     }
 
 

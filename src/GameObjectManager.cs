@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// GameObject 对象池：按预制体名字（去掉 "(Clone)"）存放回收的物体
+/// GameObject 对象池：按预制体名字存放回收的物体，实例名同预制体名（不带 "(Clone)"）
 /// 物体上有 PoolObject 时调用它的回调
 /// </summary>
 public static class GameObjectManager
@@ -34,6 +34,8 @@ public static class GameObjectManager
         if (obj == null)
         {
             obj = Object.Instantiate(prefab);
+            // 实例名与预制体同名（Enemy 按 "BulletChanllenge" 比较）
+            obj.name = PoolName(prefab);
             obj.transform.SetParent(parent == null ? null : parent.transform);
             po = obj.GetComponent<PoolObject>();
             if (po != null)

@@ -67,7 +67,8 @@ public class GetMoneyHistory1Wnd : BaseWnd
             // are no records at all.
             NullBox(i, i < list_History.Count);
         }
-        for (int num = 0; num < list_History.Count; num++)
+        // Only the newest 5 records fit the boxes; the newest goes to box 0.
+        for (int num = Mathf.Max(0, list_History.Count - 5); num < list_History.Count; num++)
             SetMoneyBox(list_History.Count - 1 - num, list_History[num].PyChanel, list_History[num].Time, list_History[num].Coin, list_History[num].status, list_History[num].log);
     }
 

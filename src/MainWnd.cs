@@ -211,7 +211,7 @@ public class MainWnd : BaseWnd
         }
         catch (Exception e)
         {
-            if (e.Message == "Object reference not set to an instance of an object")
+            if (e is NullReferenceException)
             {
                 GetControl<Text>("MnyTxt").text = "可提现0.00元";
             }

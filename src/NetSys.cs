@@ -818,9 +818,9 @@ public class NetSys : MonoSingleton<NetSys>
     /// <returns></returns>
     public string NetSysInfoChange(string text)
     {
-        // Any reply whose text contains "error" is parsed as an Error JSON and replaced by its
-        // error field. Plain text that merely contains the word will fail to parse.
-        if (text.Contains("error")) 
+        // A JSON reply whose text contains "error" is parsed as an Error JSON and replaced by its
+        // error field; a bare code (the result of an earlier pass) is returned as it is.
+        if (text.Contains("error") && text.StartsWith("{")) 
         {
             Error error = JsonMapper.ToObject<Error>(text);
             return error.error;
@@ -907,8 +907,8 @@ public class NetSys : MonoSingleton<NetSys>
         SingLeton<MusicMgr>.Instance.Init();
         SingLeton<WindowSys>.Instance.GetWnd<YKDLWnd>().Close();
         NetSys.Instance.code = result;
+        // The reloaded scene's GameStart loads the saved usercode (GetData2Load), as at start.
         PlayerPrefs.SetString("usercode", result);
-        GetData2Load();
     }
 
     public void GetData2Load()

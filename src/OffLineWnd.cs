@@ -9,7 +9,8 @@ public class OffLineWnd : BaseWnd
     public override void Initial()
     {
         GetControl<Button>("CloseBtn").onClick.AddListener(Close);
-        GetControl<Text>("TxtCoin").text = ShowView().GetStr();
+        // The amount shown is the amount paid: the autosave restamps slot 0 while the window is open.
+        GetControl<Text>("TxtCoin").text = (coin = ShowView()).GetStr();
 
         GetControl<Button>("Btn2OffLineGetCoin").onClick.AddListener(() => PlayAvdeo(PlayAD));
 
@@ -32,9 +33,11 @@ public class OffLineWnd : BaseWnd
         Close();
         Effect(i);
     }
+    System.Numerics.BigInteger coin;
     void Effect(int i)
     {
-        MonoSingleton<UICurrencyCollect>.Instance.Paly(E_TipsAni.Coin, SelfTransform, ShowView() * i, true);
+        MonoSingleton<UICurrencyCollect>.Instance.Paly(E_TipsAni.Coin, SelfTransform, coin * i, true);
+        coin = 0;
     }
     /// <summary>
     /// Under 10 minutes away, or with zero total fire, the window closes and 0 is returned. Time is

@@ -222,9 +222,10 @@ public class Package : MonoSingleton<Package>
                 return true;
             }
         }
-        // The bin check uses a fixed 100 px radius with no screen scaling. Deletion itself is left
-        // to DeleteWnd, so this path still returns false.
-        if (Vector2.Distance(_distbin, itemPos) < 100)          //删除
+        // The bin point was taken before the banner raised DownArea, so it is shifted as in
+        // SetWarnLight; the radius stays a fixed 100 px. Deletion is left to DeleteWnd, so this
+        // path still returns false.
+        if (Vector2.Distance(_distbin + new Vector2(0, DKAdUtils.GetBannerHeight() * (Screen.height / 2340.0f)), itemPos) < 100)          //删除
         {
             SingLeton<WindowSys>.Instance.OpenWnd<DeleteWnd>();
             SingLeton<WindowSys>.Instance.GetWnd<DeleteWnd>().GetTrans(trans.gameObject);

@@ -190,7 +190,8 @@ public class TaskWnd : BaseWnd
     {
         int Coin;
         int Super;
-        DataSys.AchievenmtGetD(n - 1, SingLeton<MainData>.Instance.GameData.achievemtps[n - 1].achilevel, out Super, out Coin);//奖励数量
+        DataSys.AchievenmtGetD(n, SingLeton<MainData>.Instance.GameData.achievemtps[n - 1].achilevel, out Super, out Coin);//奖励数量
+        MonoSingleton<UICurrencyCollect>.Instance.Paly(E_TipsAni.Dmd, SelfTransform, Super);
         SingLeton<MainData>.Instance.GameData.achievemtps[n - 1].number = 0;
         SingLeton<MainData>.Instance.GameData.achievemtps[n - 1].achilevel = SingLeton<MainData>.Instance.GameData.achievemtps[n - 1].achilevel + 1;
 

@@ -50,7 +50,7 @@ public class UseTask : MonoSingleton<UseTask>
         {
             // -1 marks a task as closed; clicks on it are ignored and the saved progress is left
             // alone.
-            if (dic_Task[type] == -1)
+            if (SingLeton<MainData>.Instance.GameData.taskProgress[(int)type] == -1)
                 return;
             // The live counter and the saved progress array are bumped together; they are indexed
             // by the same enum value, so TastType's order must match taskProgress.

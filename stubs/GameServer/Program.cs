@@ -141,8 +141,8 @@ static class Program
                 if (cost > u.coins) return Error("lack");
                 u.coins -= cost;
                 u.records.Add(new Dictionary<string, string> {
-                    { "way", "1" }, { "rmb", ((long)rmb).ToString(CultureInfo.InvariantCulture) },
-                    { "time", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") }, { "status", "0" }, { "log", "审核中" } });
+                    { "way", "0" }, { "rmb", ((long)rmb).ToString(CultureInfo.InvariantCulture) },
+                    { "time", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") }, { "status", "2" }, { "log", "审核中" } });   // 支付宝; 1 通过 0 驳回 其他 待审核
                 return "ok";
             case "loadcashrecord": return Json(new Dictionary<string, object> { { "list", u.records } });
         }
