@@ -13,15 +13,14 @@ public static class Program
     }
 
     // A Screen Space-Camera canvas as the game's scene has it: the orthographic camera at the origin sees 10 world
-    // units above and below its centre; the canvas spans the 1080 x 2340 screen, its local units are screen pixels
-    // from the bottom-left corner.
+    // units above and below its centre; the canvas spans the 1080 x 2340 screen, centred on the camera, and its local
+    // units are screen pixels.
     static void BuildScene()
     {
         GameObject canvas = new GameObject("Canvas");
         canvas.AddComponent<Canvas>();
         float scale = 10f / (Screen.height / 2f);
         canvas.transform.localScale = new Vector3(scale, scale, 1f);
-        canvas.transform.position = new Vector3(-Screen.width / 2f * scale, -10f, 0f);
         canvas.GetComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, Screen.height);
         GameObject camera = new GameObject("Main Camera");
         camera.tag = "MainCamera";

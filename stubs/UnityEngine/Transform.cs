@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine (UnityEngine): Transform, RectTransform, RectTransformUtility (world units = screen pixels)
+// Stand-in for Unity's engine (UnityEngine): Transform, RectTransform, RectTransformUtility (a camera maps world to screen)
 using System;
 using System.Collections;
 using System.Collections.Generic;

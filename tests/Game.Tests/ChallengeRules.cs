@@ -35,7 +35,6 @@ public class ChallengeRules : IDisposable
         canvas.AddComponent<Canvas>();
         float s = 10f / (Screen.height / 2f);
         canvas.transform.localScale = new Vector3(s, s, 1f);
-        canvas.transform.position = new Vector3(-Screen.width / 2f * s, -10f, 0f);
         canvas.GetComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, Screen.height);
         cam = new GameObject("Main Camera");
         cam.tag = "MainCamera";
