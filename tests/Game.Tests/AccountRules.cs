@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Text;
-using System.Threading.Tasks;
 using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
@@ -88,23 +85,12 @@ public class AccountRules
     [Fact]
     public void ServerErrorRepliesShowTipsAndLoadNothing()
     {
-        var l = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        string url = "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port + "/", body = "", failed = null;
-        l.Stop();
-        Environment.SetEnvironmentVariable("DK_SERVER_URL", url);
-        Net.code = "rules-account";
-        PlayerData kept = SingLeton<MainData>.Instance.GameData = new PlayerData();
-        using (var http = new HttpListener())
+        string url, body = "", failed = null;
+        using (GameRun.Answer(() => body, out url))
         {
-            http.Prefixes.Add(url);
-            http.Start();
-            Task.Run(() =>
-            {
-                while (http.IsListening)
-                    try { HttpListenerContext c = http.GetContext(); c.Response.OutputStream.Write(Encoding.UTF8.GetBytes(body)); c.Response.Close(); }
-                    catch (Exception) { }
-            });
+            Environment.SetEnvironmentVariable("DK_SERVER_URL", url);
+            Net.code = "rules-account";
+            PlayerData kept = SingLeton<MainData>.Instance.GameData = new PlayerData();
             foreach (var c in new (string, Action, string)[] {
                 ("{\"error\":\"code2sessionfail\"}", Net.Login, "无效授权！"), ("{\"error\":\"dberror\"}", Net.Login, "数据错误！"),
                 ("", Net.Login, "网络无效响应！"), ("{\"error\":\"illegal\"}", Net.ReadData, "非法请求！"),

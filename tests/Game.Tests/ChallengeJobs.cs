@@ -22,7 +22,7 @@ public class ChallengeJobs
             Assert.Contains("SliderTxt Text=\"1/60\"", view);
             // Only level 1 has a box, and it is a button; the other 59 cells stay empty.
             Assert.Matches("AreaBox1\n *Box1\n *1 Image=mecha-1 Button\n *Box2\n", view);
-            Assert.Single(view.Substring(view.IndexOf("ChallengeOpenWnd2")).Split('\n').Where(l => l.Contains("Image=mecha-")));
+            Assert.Single(view.Substring(view.IndexOf("ChallengeOpenWnd2")).Split('\n'), l => l.Contains("Image=mecha-"));
             Assert.DoesNotContain("Exception", run.Errors);
         }
     }
@@ -63,7 +63,7 @@ public class ChallengeJobs
             Assert.Contains("ImgSilder Image=none fill=0.1", won);
             // Level 1 is now idle and level 2 waits for MaxLevel 2, so the list offers nothing to click.
             Assert.Contains("1 Image=mecha-1\n", won);
-            Assert.Single(won.Split('\n').Where(l => l.Contains("Image=mecha-")));
+            Assert.Single(won.Split('\n'), l => l.Contains("Image=mecha-"));
             Assert.Contains("error: nothing to click at 1", t);
             Assert.DoesNotContain("Exception", run.Errors);
         }

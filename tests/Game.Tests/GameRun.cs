@@ -20,10 +20,7 @@ public sealed class GameRun : IDisposable
         Env["GAME_DATA_DIR"] = DataDir;
         Env["GAME_LANGUAGE"] = "Chinese";
         if (!withServer) return;
-        var l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        int port = ((IPEndPoint)l.LocalEndpoint).Port;
-        l.Stop();
+        int port = FreePort();
         server = Launch("GameServer.dll", new Dictionary<string, string> { ["GAME_SERVER_PORT"] = port.ToString() });
         server.StandardOutput.ReadLine();
         Env["DK_SERVER_URL"] = "http://127.0.0.1:" + port + "/";
@@ -49,6 +46,31 @@ public sealed class GameRun : IDisposable
     {
         string[] parts = transcript.Split("> ").Where(s => s.StartsWith(prefix)).ToArray();
         return parts[n < 0 ? parts.Length + n : n];
+    }
+
+    static int FreePort()
+    {
+        var l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        int port = ((IPEndPoint)l.LocalEndpoint).Port;
+        l.Stop();
+        return port;
+    }
+
+    // A loopback server answering every request with reply(): the error replies the server stand-in never gives.
+    public static HttpListener Answer(Func<string> reply, out string url)
+    {
+        url = "http://127.0.0.1:" + FreePort() + "/";
+        var http = new HttpListener();
+        http.Prefixes.Add(url);
+        http.Start();
+        System.Threading.Tasks.Task.Run(() =>
+        {
+            while (http.IsListening)
+                try { HttpListenerContext c = http.GetContext(); c.Response.OutputStream.Write(System.Text.Encoding.UTF8.GetBytes(reply())); c.Response.Close(); }
+                catch (Exception) { }
+        });
+        return http;
     }
 
     static Process Launch(string dll, Dictionary<string, string> env)

@@ -1,9 +1,7 @@
 using System;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -75,23 +73,9 @@ public class MoneyRules
             Assert.Equal("非法请求！", Tip());
         }
         // A server that answers dberror: the actions that parse the error twice give the tip too.
-        var l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        string url = "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port + "/";
-        l.Stop();
-        using (var http = new HttpListener())
+        string url;
+        using (GameRun.Answer(() => "{\"error\":\"dberror\"}", out url))
         {
-            http.Prefixes.Add(url);
-            http.Start();
-            Task.Run(() =>
-            {
-                byte[] body = Encoding.UTF8.GetBytes("{\"error\":\"dberror\"}");
-                while (http.IsListening)
-                {
-                    try { HttpListenerContext c = http.GetContext(); c.Response.OutputStream.Write(body); c.Response.Close(); }
-                    catch (Exception) { }
-                }
-            });
             SignIn(url, "rules-db", "0.00");
             foreach (Action call in new Action[] { () => Net.DmdGet(5, null), () => Net.RedInfo(), () => Net.RedCashStatus(s => { }), () => Net.RedCash("a", "b", "c") })
             {
