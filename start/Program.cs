@@ -17,6 +17,12 @@ public static class Program
     // units are screen pixels.
     static void BuildScene()
     {
+        BuildCanvasAndCamera();
+        new GameObject("GameStart").AddComponent<GameStart>();
+    }
+
+    public static GameObject BuildCanvasAndCamera()
+    {
         GameObject canvas = new GameObject("Canvas");
         canvas.AddComponent<Canvas>();
         float scale = 10f / (Screen.height / 2f);
@@ -25,6 +31,6 @@ public static class Program
         GameObject camera = new GameObject("Main Camera");
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>().orthographicSize = 10f;
-        new GameObject("GameStart").AddComponent<GameStart>();
+        return canvas;
     }
 }

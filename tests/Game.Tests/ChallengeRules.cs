@@ -27,18 +27,12 @@ public class ChallengeRules : IDisposable
     static readonly FieldInfo[] state = new[] { "_allWnds", "dic_WindowIsShow", "Tools", "Window", "View", "MapContorl", "_canvasTransform" }
         .Select(n => typeof(WindowSys).GetField(n, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)).ToArray();
 
-    // The start's canvas (screen pixels, 10 world units a half screen) and camera, with the window layers on it.
+    // The start's canvas and camera, with the window layers on it.
     public ChallengeRules()
     {
         saved = state.Select(f => f.GetValue(W)).ToArray();
-        canvas = new GameObject("Canvas");
-        canvas.AddComponent<Canvas>();
-        float s = 10f / (Screen.height / 2f);
-        canvas.transform.localScale = new Vector3(s, s, 1f);
-        canvas.GetComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, Screen.height);
-        cam = new GameObject("Main Camera");
-        cam.tag = "MainCamera";
-        cam.AddComponent<Camera>().orthographicSize = 10f;
+        canvas = Program.BuildCanvasAndCamera();
+        cam = GameObject.Find("Main Camera");
         W.Init(canvas.transform);
     }
 
