@@ -41,7 +41,9 @@ public class DeleteWnd : BaseWnd
     private void OnClickTrue()
     {
         SingLeton<MainData>.Instance.GameData.Glod += _Spend;
+        robot.transform.SetParent(null);
         UnityEngine.Object.Destroy(robot);
+        MonoSingleton<Package>.Instance.SavePackageData();
         base.Close();
     }
 }

@@ -117,6 +117,7 @@ public class Package : MonoSingleton<Package>
                             childTrans.tag = trans.tag;
                             childTrans.localScale = trans.localScale;
                             MonoSingleton<Package>.Instance.UpLevel(trans);
+                            childTrans.SetParent(null);
                             Destroy(childTrans.gameObject);
                             SingLeton<WindowSys>.Instance.OpenWnd<NewWnd>();
                         }
@@ -183,6 +184,7 @@ public class Package : MonoSingleton<Package>
                             childTrans.tag = trans.tag;
                             childTrans.localScale = trans.localScale;
                             MonoSingleton<Package>.Instance.UpLevel(trans);
+                            childTrans.SetParent(null);
                             Destroy(childTrans.gameObject);
                             SingLeton<WindowSys>.Instance.OpenWnd<NewWnd>();
                         }

@@ -243,10 +243,10 @@ namespace UnityEngine.StandIn
                     case "type":
                         {
                             InputField f = null;
-                            int i = 2;
-                            for (; i <= w.Length && f == null; i++) f = GameObject.Find(string.Join(" ", w.Skip(1).Take(i - 1)))?.GetComponent<InputField>();
+                            int i = w.Length;
+                            for (; i >= 2 && f == null; i--) f = GameObject.Find(string.Join(" ", w.Skip(1).Take(i - 1)))?.GetComponent<InputField>();
                             if (f == null) { o.Append("error: no input field in " + rest + "\n"); break; }
-                            string text = string.Join(" ", w.Skip(i - 1));
+                            string text = string.Join(" ", w.Skip(i + 1));
                             f.text = text;
                             f.onEndEdit.Invoke(text);
                             break;
@@ -385,6 +385,7 @@ namespace UnityEngine.StandIn
             if (b != null) o.Append(b.interactable ? " Button" : " Button=disabled");
             Vector2 ap = ((RectTransform)go.transform).anchoredPosition;
             if (ap.x == 9999f && ap.y == 9999f) o.Append(" [offscreen]");
+            if (go.transform.localScale == Vector3.zero) o.Append(" [scale 0]");
             o.Append('\n');
             foreach (Transform ch in go.transform.children.ToArray()) Dump(ch.gameObject, depth + 1, o);
         }

@@ -56,14 +56,18 @@ public class GridJobs
     {
         using (var run = new GameRun())
         {
-            Save(run, 10000, 3, 1, 1, 2, 3);
+            Save(run, 10000, 3, 1, 1, 2, 3, 3);
             string t = run.Play("wait 0.5", Drag("PackageOne/Slot1", "PackageOne/Slot0"), "wait 0.6",
                 Drag("PackageOne/Slot2", "PackageTwo/Slot0"), Drag("PackageOne/Slot3", "PackageOne/Slot0"),
-                Drag("PackageOne/Slot0", "PackageTwo/Slot0"), "drag " + Down + "PackageOne/Slot3/Fighter(Clone) 540,1700", "wait 0.3", "dump");
+                Drag("PackageOne/Slot0", "PackageTwo/Slot0"), "drag " + Down + "PackageOne/Slot3/Fighter(Clone) 540,1700", "wait 0.3", "dump",
+                Drag("PackageOne/Slot4", "PackageTwo/Slot0"), "wait 0.3", "dump");
             // 1+1 merged into 2, the 2 went to battle, 3 and 2 swapped, then 3 and the battle 2 swapped; a drop on the map snaps back.
-            Assert.Equal("2 - - 2 - - - - - - 3 - - - -", Grid(GameRun.Part(t, "dump")));
-            Assert.False(Open(GameRun.Part(t, "dump"), "NewWnd"));
-            Assert.Equal("2 - - 2 - - - - - - 3 - - - -", Grid(GameRun.Part(run.Play("wait 0.5", "dump"), "dump")));
+            Assert.Equal("2 - - 2 3 - - - - - 3 - - - -", Grid(GameRun.Part(t, "dump", 0)));
+            Assert.False(Open(GameRun.Part(t, "dump", 0), "NewWnd"));
+            // 3+3 in battle makes a new top level 4: the absorbed 3 is gone, also after a restart.
+            Assert.Equal("2 - - 2 - - - - - - 4 - - - -", Grid(GameRun.Part(t, "dump")));
+            Assert.True(Open(GameRun.Part(t, "dump"), "NewWnd"));
+            Assert.Equal("2 - - 2 - - - - - - 4 - - - -", Grid(GameRun.Part(run.Play("wait 0.5", "dump"), "dump")));
             Assert.DoesNotContain("Exception", run.Errors);
         }
     }
@@ -90,6 +94,7 @@ public class GridJobs
             Assert.Contains("TxtCoin Text=\"13.8k\"", d2);
             Assert.Equal("5 - - - - - - - - - - - - - -", Grid(d2));
             Assert.False(Open(d2, "NewWnd"));
+            Assert.Equal("5 - - - - - - - - - - - - - -", Grid(GameRun.Part(run.Play("wait 0.5", "dump"), "dump")));
         }
     }
 
@@ -108,6 +113,10 @@ public class GridJobs
             Assert.Contains("TxtCoin Text=\"11.2k\"", d);
             Assert.Equal("1 - - - - - - - - - - - - - -", Grid(d));
             Assert.False(Open(d, "DeleteWnd"));
+            // After a restart the sold mecha stays gone and the refund stays paid.
+            d = GameRun.Part(run.Play("wait 0.5", "dump"), "dump");
+            Assert.Equal("1 - - - - - - - - - - - - - -", Grid(d));
+            Assert.Contains("TxtCoin Text=\"11.2k\"", d);
         }
     }
 

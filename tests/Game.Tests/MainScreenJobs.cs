@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 // J1-J5, J42, J43: start, main screen, popups, red dots, tips, settings, language, played through the start program.
@@ -140,6 +141,9 @@ public class MainScreenJobs
                 Assert.Contains("TxtluckyNum Text=\"" + lg[4] + "\"", d);
                 Assert.Contains("FireAllTxt Text=\"" + lg[5] + "\"", d);
                 Assert.Contains("  " + lg[6] + "(Clone)\n", d);
+                // The China-only money parts (cash label, invite, red envelope) are shrunk away outside the Chinese build.
+                var hidden = Regex.Matches(d, "\n *(?:GetMnyBG Button|game-menu-invite Button|HomeRedNode)( \\[scale 0\\])?(?=\n)").Select(m => m.Groups[1].Success);
+                Assert.Equal(Enumerable.Repeat(lg[0] == "English", 3), hidden);
             }
     }
 }

@@ -62,12 +62,17 @@ public class MoneyJobs
             string t = run.Play("wait 1", Login, "wait 1.5", "click game-menu-bank", "wait 1", "dump Canvas/View/WithdrawaWnd(Clone)",
                 "click MoneyBtn1", "dump TipsTxt", "click MoneyBtn0", "wait 0.3", "dump TxtDrawa",
                 "type InputField zs@example.com", "type InputField (1) 张三", "type InputField (2) 13800000000",
+                "dump Canvas/View/DiamondBankWnd(Clone)/MainPanel",
                 "click Btn2True", "wait 1", "click Btn2True", "wait 1", "click Btn2True", "wait 1", "dump TipsTxt");
             string wnd = GameRun.Part(t, "dump", 0);
             Assert.Contains("≈2.50元", wnd);
             Assert.Contains("MoneyTxt0 Text=\"1元\"", wnd);
             Assert.Contains("余额不足", GameRun.Part(t, "dump", 1));
             Assert.Contains("提现金额：1元", GameRun.Part(t, "dump", 2));
+            string form = GameRun.Part(t, "dump", 3);
+            Assert.Contains("InputField Input=\"zs@example.com\"", form);
+            Assert.Contains("InputField (1) Input=\"张三\"", form);
+            Assert.Contains("InputField (2) Input=\"13800000000\"", form);
             Assert.Contains("钻石不足", GameRun.Part(t, "dump"));
             Assert.Contains("\"coins\":\"500\"", Post(run, "info", "code=test-user"));
             Assert.DoesNotContain("Exception", run.Errors);
