@@ -112,12 +112,11 @@ public class Package : MonoSingleton<Package>
                         // occupant and opens NewWnd.
                         if (childTrans.GetComponent<Attack>().Level + 1 > SingLeton<MainData>.Instance.GameData.MaxLevel)       //检测是否为最高等级
                         {
-                            childTrans.SetParent(trans.parent);
+                            childTrans.SetParent(null);
                             childTrans.localPosition = Vector3.zero;
                             childTrans.tag = trans.tag;
                             childTrans.localScale = trans.localScale;
                             MonoSingleton<Package>.Instance.UpLevel(trans);
-                            childTrans.SetParent(null);
                             Destroy(childTrans.gameObject);
                             SingLeton<WindowSys>.Instance.OpenWnd<NewWnd>();
                         }
@@ -179,12 +178,11 @@ public class Package : MonoSingleton<Package>
                     {
                         if (childTrans.GetComponent<Attack>().Level + 1 > SingLeton<MainData>.Instance.GameData.MaxLevel)       //检测是否为最高等级
                         {
-                            childTrans.SetParent(trans.parent);
+                            childTrans.SetParent(null);
                             childTrans.localPosition = Vector3.zero;
                             childTrans.tag = trans.tag;
                             childTrans.localScale = trans.localScale;
                             MonoSingleton<Package>.Instance.UpLevel(trans);
-                            childTrans.SetParent(null);
                             Destroy(childTrans.gameObject);
                             SingLeton<WindowSys>.Instance.OpenWnd<NewWnd>();
                         }
