@@ -116,7 +116,7 @@ public abstract class BaseWnd
     /// <summary>
     /// Moves the window out of View. When only the main window is left in View, play resumes.
     /// MapContorl becomes Event_Down, and it is broadcast only if it changed; otherwise the map is
-    /// unlocked.
+    /// unlocked. While other windows remain, time goes back to what it was before this one opened.
     /// </summary>
     protected virtual void SetWindow()
     {
@@ -140,16 +140,25 @@ public abstract class BaseWnd
                 MonoSingleton<TestMap>.Instance.OpenLock();
             }
         }
-        // Time always resumes, even if other windows remain in View.
-        Time.timeScale = 1;
+        else
+        {
+            // Other windows remain in View: time goes back to what it was when this window paused it.
+            Time.timeScale = timeScaleBefore;
+        }
 
 
 
     }
     /// <summary>
+    /// The time scale this window found when it went into View.
+    /// </summary>
+    private float timeScaleBefore = 1;
+    /// <summary>
     /// Any window placed in View pauses the game by stopping timeScale.
     /// </summary>
     public virtual void SetView() {
+        if (SelfTransform.parent != SingLeton<WindowSys>.Instance.View)
+            timeScaleBefore = Time.timeScale;
         SelfTransform.SetParent(SingLeton<WindowSys>.Instance.View);
         Time.timeScale = 0;
 

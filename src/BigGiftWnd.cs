@@ -40,7 +40,7 @@ public class BigGiftWnd : BaseWnd
     private void ViewUpdata()
     {
         GetControl<Text>("lgTxt147").text = LanguageSys.GetLanguage(147) + BigIntegers.GetStr(new System.Numerics.BigInteger(SingLeton<MainData>.Instance.PlayerDataDmdCoin)) + "<color=#F5E945>≈" +
-            (MonoSingleton<NetSys>.Instance.userInfo == null ? "0" : Mathf.Max(0, SingLeton<MainData>.Instance.PlayerDataDmdCoin * float.Parse(MonoSingleton<NetSys>.Instance.userInfo.coincashratio)).ToString("f2")) + "元</color>";
+            (MonoSingleton<NetSys>.Instance.userInfo == null ? "0" : Mathf.Max(0, SingLeton<MainData>.Instance.PlayerDataDmdCoin * float.Parse(MonoSingleton<NetSys>.Instance.userInfo.coincashratio, System.Globalization.CultureInfo.InvariantCulture)).ToString("f2")) + "元</color>";
         GetControl<Image>("MechaBG").sprite = Resources.Load<Sprite>("png/mecha-" + n);
     }
 
@@ -62,6 +62,8 @@ public class BigGiftWnd : BaseWnd
     public override void Close()
     {
         base.Close();
+        // An ad that has not arrived yet no longer shows over the closed window.
+        DKListener.NativeReceivedEvent -= handler;
         DKNativeAds.Remove();
     }
 }

@@ -19,6 +19,13 @@ public class CenterDown : MonoBehaviour
         SingLeton<MainData>.Instance.List_CenterDown.Add(transform);
     }
 
+    private void OnDisable()
+    {
+        // The listeners go with the row, so a destroyed or hidden row is not called back.
+        EventCenter.RemoveListener(EGameEvet.Event_BoomAllEnemy, SetBool);
+        EventCenter.RemoveListener(EGameEvet.StopMap, SetBool);
+    }
+
     private void FixedUpdate()
     {
         // Both branches give 2, so the row drops 2 units every physics tick whatever its mode.

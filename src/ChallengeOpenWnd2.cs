@@ -30,9 +30,10 @@ public class ChallengeOpenWnd2 : BaseWnd
                 if (n2 == SingLeton<MainData>.Instance.GameData.ChallengeProgress)
                 {
                     // If the current level is above MaxLevel, the method returns without drawing
-                    // it and skips BannerHide.
+                    // it.
                     if (n2 > (long)SingLeton<MainData>.Instance.GameData.MaxLevel)
                     {
+                        DKAdUtils.BannerHide();
                         return;
                     }
                     GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/UIObj/BoxChallenge"));
@@ -41,9 +42,10 @@ public class ChallengeOpenWnd2 : BaseWnd
                     gameObject.name = n2.ToString();
                     gameObject.GetComponent<Image>().sprite = Resources.Load<Sprite>("png/mecha-" + n2);
                     // Always true here, so the loop stops at the current level and boxes after it
-                    // are left empty; this return also skips BannerHide.
+                    // are left empty.
                     if (n2 == SingLeton<MainData>.Instance.GameData.ChallengeProgress)
                     {
+                        DKAdUtils.BannerHide();
                         return;
                     }
                 }

@@ -73,9 +73,9 @@ public class DiamondBankWnd : BaseWnd
         {
             // Converting the float balance to int cuts off the fractional part, so 12.9 becomes
             // 12.
-            mey = (int)float.Parse(MonoSingleton<NetSys>.Instance.userInfo.hongbao);
+            mey = (int)float.Parse(MonoSingleton<NetSys>.Instance.userInfo.hongbao, System.Globalization.CultureInfo.InvariantCulture);
         }
-        GetControl<Text>("TxtDrawa").text = "提现金额：" + (n == -1 ? float.Parse(MonoSingleton<NetSys>.Instance.userInfo.hongbao) : n) + "元";
+        GetControl<Text>("TxtDrawa").text = "提现金额：" + (n == -1 ? float.Parse(MonoSingleton<NetSys>.Instance.userInfo.hongbao, System.Globalization.CultureInfo.InvariantCulture) : n) + "元";
     }
 
 

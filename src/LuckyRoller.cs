@@ -59,7 +59,7 @@ public class LuckyRoller : MonoBehaviour
                 SingLeton<MainData>.Instance.GameData.LuckyRoll--;
 
             SingLeton<WindowSys>.Instance.GetWnd<DialWnd>().View();
-            _dial.transform.rotation.Set(0, 0, 0, 0);
+            _dial.transform.rotation = Quaternion.identity;
             // Blocks further clicks until the tween's OnComplete resets it.
             _isPause = false;
 

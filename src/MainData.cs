@@ -75,13 +75,12 @@ public class MainData : SingLeton<MainData>
         switch (eBy)
         {
             case EBy_Glod.E_ByMache:
-                if (spend <= SingLeton<MainData>.Instance.GameData.Glod)
+                if (DataSys.Buffer2Spend(spend) <= SingLeton<MainData>.Instance.GameData.Glod)
                 {
                     SingLeton<MusicMgr>.Instance.PlaySound("SucceeBuy", false, 1);
                     // The callback runs before the coins are taken.
                     et.Invoke();
-                    // The check compares the full price, but the discounted price is what gets
-                    // deducted.
+                    // The discounted price is both checked and deducted.
                     SingLeton<MainData>.Instance.GameData.Glod -= DataSys.Buffer2Spend(spend);
                     MonoSingleton<UseTask>.Instance.BtnOnClick(TastType.E_BuyMechaTast);
                     MonoSingleton<UseTask>.Instance.EventAchievement(AchievementType.E_Mecha);

@@ -83,9 +83,10 @@ public class MainWnd : BaseWnd
     }
     void AniSideEdge(bool isview)
     {
+        // The menu slides between two fixed local positions: shown at 570, hidden at 1077.
         var pos = SelfTransform.Find("MainPanel/RightArea");
-        (isview ? pos.GetComponent<RectTransform>().DOLocalMoveX(pos.position.x + 570, 0.3f, true) :
-        pos.GetComponent<RectTransform>().DOLocalMoveX(pos.position.x + 1077, 0.3f, true)).SetUpdate(true);
+        (isview ? pos.GetComponent<RectTransform>().DOLocalMoveX(570, 0.3f, true) :
+        pos.GetComponent<RectTransform>().DOLocalMoveX(1077, 0.3f, true)).SetUpdate(true);
 
     }
 
@@ -207,7 +208,7 @@ public class MainWnd : BaseWnd
         {
             // Shows withdrawable cash from diamonds times the server ratio; on a null user info
             // the label falls back to 0.00.
-            GetControl<Text>("MnyTxt").text = "可提现" + (SingLeton<MainData>.Instance.PlayerDataDmdCoin * float.Parse(MonoSingleton<NetSys>.Instance.userInfo.coincashratio)).ToString("f2") + "元";
+            GetControl<Text>("MnyTxt").text = "可提现" + (SingLeton<MainData>.Instance.PlayerDataDmdCoin * float.Parse(MonoSingleton<NetSys>.Instance.userInfo.coincashratio, System.Globalization.CultureInfo.InvariantCulture)).ToString("f2") + "元";
         }
         catch (Exception e)
         {

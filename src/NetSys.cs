@@ -833,7 +833,9 @@ public class NetSys : MonoSingleton<NetSys>
     public void LoadGame()
     {
         GameControl.Instance.OpenNetLoading();
-        // The handler is kept in a field so LoginOpenWnd can unsubscribe it once loading finishes.
+        // The handler is kept in a field so LoginOpenWnd can unsubscribe it once loading finishes;
+        // the one of an earlier, failed login is dropped before the field is overwritten.
+        DKWeChatListener.WeChatLoginEvent -= weChatLogin;
         weChatLogin = new DKWeChatListener.WeChatLoginHandler(LoginNet);
         DKWeChatListener.WeChatLoginEvent += weChatLogin;
         GetWeChatLogin();
@@ -841,6 +843,7 @@ public class NetSys : MonoSingleton<NetSys>
     public void LoadStartGame()
     {
         GameControl.Instance.OpenNetLoading();
+        DKWeChatListener.WeChatLoginEvent -= weChatLogin;
         weChatLogin = new DKWeChatListener.WeChatLoginHandler(LoginStartGame);
         DKWeChatListener.WeChatLoginEvent += weChatLogin;
         GetWeChatLogin();

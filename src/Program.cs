@@ -501,20 +501,18 @@ public static class BigIntegers
     /// </summary>
     public static BigInteger Range(this BigInteger integer, BigInteger Min, BigInteger Max)
     {
-        // Each byte of Max − Min (little-endian, from ToByteArray) is replaced by a random value
-        // below it. Random.Range(0, n) excludes n, so zero bytes stay zero. For example, Min 0 and
-        // Max 300 give bytes 0x2C and 0x01; the low byte becomes 0–43 and the high byte 0, so the
-        // result is 0–43.
+        // A random number one byte longer than Max − Min, taken modulo Max − Min, so every offset
+        // in [0, Max − Min) is (nearly) equally likely. For example, Min 0 and Max 300 give 0–299.
         BigInteger sub = Max - Min;
-        byte[] bytes = sub.ToByteArray();
+        byte[] bytes = new byte[sub.ToByteArray().Length + 1];
         // 对每一个bytes都进行随机化
         for (int i = 0; i < bytes.Length; i++)
         {
-            bytes[i] = (byte)UnityEngine.Random.Range(0, (int)bytes[i]);
+            bytes[i] = (byte)UnityEngine.Random.Range(0, 256);
         }
-        // The top byte of a positive value is below 0x80 and no byte grows. So for Max > Min the
-        // offset is never negative and stays below Max − Min, keeping the result in [Min, Max).
-        BigInteger backSub = new BigInteger(bytes);
+        // Clearing the top bit keeps the number positive, so for Max > Min the result is in [Min, Max).
+        bytes[bytes.Length - 1] &= 0x7F;
+        BigInteger backSub = new BigInteger(bytes) % sub;
         return backSub + Min;
     }
 

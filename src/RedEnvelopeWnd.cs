@@ -127,13 +127,14 @@ public class RedEnvelopeWnd : BaseWnd
 				GrayPoint = i + 1;
 			}
 		}
-		// Five or more finished invites hands over to RedEnvelopeWnd2. This reads list_userdata
-		// before it is reassigned below; UserDatas has already set it to the same list.
+		// Five or more finished invites hands over to RedEnvelopeWnd2, and the closed window is not
+		// drawn. UserDatas has already set list_userdata to this list.
 		if (_num >= 5f)
 		{
 			base.Close();
 			SingLeton<WindowSys>.Instance.OpenWnd<RedEnvelopeWnd2>();
 			SingLeton<WindowSys>.Instance.GetWnd<RedEnvelopeWnd2>().SetRefresh(list_userdata);
+			return;
 		}
 
 		list_userdata = _list_hand;
@@ -142,7 +143,7 @@ public class RedEnvelopeWnd : BaseWnd
 
     /// <summary>
     /// Entries from gotlist are flagged inactive with their hongbao amount; waitlist entries get 0
-    /// and active. hongbao must parse as a float.
+    /// and active. hongbao is read with a '.' decimal point, whatever the device's locale.
     /// </summary>
     public void UserDatas(NetInviteelist invitedata)
 	{
@@ -156,7 +157,7 @@ public class RedEnvelopeWnd : BaseWnd
 		_num = invitedata.gotlist.Length;
 		for (int i = 0; i < invitedata.gotlist.Length; i++)
 		{
-			list_userdata.Add(new UserData(invitedata.gotlist[i].nickname, float.Parse(invitedata.gotlist[i].hongbao), invitedata.gotlist[i].avatarurl, true));
+			list_userdata.Add(new UserData(invitedata.gotlist[i].nickname, float.Parse(invitedata.gotlist[i].hongbao, System.Globalization.CultureInfo.InvariantCulture), invitedata.gotlist[i].avatarurl, true));
 		}
 		for (int j = 0; j < invitedata.waitlist.Length; j++)
 		{

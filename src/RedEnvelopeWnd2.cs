@@ -58,7 +58,7 @@ public class RedEnvelopeWnd2 : BaseWnd
         slider = allMoney/100;
         if (allMoney >= 100)
         {
-            state = 1;
+            state = 2;
         }
         else
         {
@@ -81,7 +81,7 @@ public class RedEnvelopeWnd2 : BaseWnd
             {
                 // Shortfall is the userInfo hongbao target minus the summed money, while the
                 // withdraw check uses a fixed 100.
-                str = "满" + MonoSingleton<NetSys>.Instance.userInfo.hongbao + "元即可提现，仅差" + (float.Parse(MonoSingleton<NetSys>.Instance.userInfo.hongbao) - allMoney) + "元";
+                str = "满" + MonoSingleton<NetSys>.Instance.userInfo.hongbao + "元即可提现，仅差" + (float.Parse(MonoSingleton<NetSys>.Instance.userInfo.hongbao, System.Globalization.CultureInfo.InvariantCulture) - allMoney) + "元";
                 GetControl<Text>("State3Txt").text = str;
                 GetControl<Slider>("Slider").value = slider;
             }

@@ -20,18 +20,15 @@ public class ShareWnd : BaseWnd
     }
 
     /// <summary>
-    /// The task and achievement are counted right away and again in SucceeShare when the
-    /// share-success event arrives.
+    /// The task and achievement are counted in SucceeShare when the share-success event arrives.
     /// </summary>
     void ShareType(bool tofriend, float posx, float posy)
     {
+        // Removed before it is added, so repeated clicks before a success keep one subscription.
+        DKWeChatListener.WeChatSharedEvent -= shareevet;
         shareevet = SucceeShare;
-        // Each click adds the handler again, while SucceeShare removes it once; repeated clicks
-        // before a success can leave extra subscriptions.
         DKWeChatListener.WeChatSharedEvent += shareevet;
         DKWeChatUtils.Share(posx, posy, MonoSingleton<NetSys>.Instance.sspath, tofriend);
-        MonoSingleton<UseTask>.Instance.BtnOnClick(TastType.E_ShareTast);
-        MonoSingleton<UseTask>.Instance.EventAchievement(AchievementType.E_friend);
     }
     void SucceeShare()
     {
@@ -42,6 +39,8 @@ public class ShareWnd : BaseWnd
 
     public override void Close()
     {
+        // A share that never succeeded is not counted after the window closes.
+        DKWeChatListener.WeChatSharedEvent -= shareevet;
         // base.Close runs only after the 0.3s slide out, on unscaled time.
         GetControl<Image>("BG").transform.GetComponent<RectTransform>().DOLocalMoveY(-1619f, 0.3f).SetUpdate(true).OnComplete(() => base.Close());
     }

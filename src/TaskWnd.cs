@@ -86,6 +86,8 @@ public class TaskWnd : BaseWnd
 
         if (Max == 6 && SingLeton<MainData>.Instance.GameData.BoxIson == false)
         {
+            // Removed first, so refreshing the window again does not stack the reward on one click.
+            GetControl<Button>("TaskMaxBox").onClick.RemoveListener(OnClickEventGetMaxD);
             GetControl<Button>("TaskMaxBox").onClick.AddListener(OnClickEventGetMaxD);
             GetControl<Image>("TaskMaxBox").gameObject.GetComponent<Animator>().SetBool("PlayAni", true);
         }
@@ -212,6 +214,7 @@ public class TaskWnd : BaseWnd
         GetControl<Image>("AchievementSlider").fillAmount = TaskSlider;
         if (TaskSlider == 1)
         {
+            GetControl<Button>("AchievementMaxBox").onClick.RemoveListener(EventAchiBox);
             GetControl<Button>("AchievementMaxBox").onClick.AddListener(EventAchiBox);
             GetControl<Image>("AchievementMaxBox").gameObject.GetComponent<Animator>().SetBool("PlayAni", true);
 

@@ -20,7 +20,7 @@ public class WindowMono : MonoBehaviour
             MainPanel.GetComponent<Canvas>().overrideSorting = true;
         if (MainPanel != null)
             MainPanel.GetComponent<Canvas>().sortingOrder = sortLayerInt;
-        if (MaskBG != null)
+        if (MaskBG == null)
         {
             MaskBG = transform.Find("MaskBG").gameObject;
             MaskBG.AddComponent<Canvas>();

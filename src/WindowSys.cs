@@ -144,8 +144,9 @@ public class WindowSys : SingLeton<WindowSys>
 
     public void PlayAD()
     {
-        // Subscribes before the load so the received callback is not missed. The banner height is
-        // handed to the main window.
+        // Subscribes before the load so the received callback is not missed, dropping the handler
+        // of an earlier call. The banner height is handed to the main window.
+        DKListener.BannerReceivedEvent -= listener;
         listener = new DKListener.BannerReceivedHandler(ShowBannerAD);
 
         DKListener.BannerReceivedEvent += listener;

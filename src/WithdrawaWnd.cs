@@ -75,7 +75,7 @@ public class WithdrawaWnd : BaseWnd
         NetSys net = MonoSingleton<NetSys>.Instance;
         if (net.userInfo == null) return 0;
         string ratio = net.coinCashInfo != null ? net.coinCashInfo.coincashratio : net.userInfo.coincashratio;
-        return Mathf.Max(0, SingLeton<MainData>.Instance.PlayerDataDmdCoin * float.Parse(ratio));
+        return Mathf.Max(0, SingLeton<MainData>.Instance.PlayerDataDmdCoin * float.Parse(ratio, System.Globalization.CultureInfo.InvariantCulture));
     }
 
     private int[] List()
