@@ -121,7 +121,8 @@ public class AccountJobs
             Assert.Contains("BackGroundTxt Text=\"0/1\"", GameRun.Part(t, "dump", 0));
             Assert.Contains("NameTxt Text=\"玩家1\"", GameRun.Part(t, "dump Shara"));
             Assert.True(File.Exists(Path.Combine(run.DataDir, "lastss.png")));
-            Assert.DoesNotContain("BackGroundTxt Text=\"0/1\"", GameRun.Part(t, "dump"));
+            // One share counts once.
+            Assert.Contains("BackGroundTxt Text=\"1/1\"", GameRun.Part(t, "dump"));
             Assert.DoesNotContain("Exception", run.Errors);
         }
     }

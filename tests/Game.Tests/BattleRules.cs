@@ -2,13 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Numerics;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 using Vector3 = UnityEngine.Vector3;
 
-// The rules J11-J13 rest on: enemy HP per floor, fire and fire speed per level with the boosts, the kill payouts.
+// The rules J11-J13 rest on: enemy HP per floor, the rows' listeners, fire and fire speed per level with the boosts, the
+// kill payouts.
 [Collection("game")]
 public class BattleRules : IDisposable
 {
@@ -78,6 +80,20 @@ public class BattleRules : IDisposable
             BigInteger hp = BigInteger.Zero.Range(DataSys.GetEnemy(2).Min, DataSys.GetEnemy(2).Max);
             Assert.InRange((int)hp, 10, 35);
         }
+        // Floor 4's span (131 to 478) takes two bytes: the draws reach its upper part too.
+        int[] hps = Enumerable.Range(0, 200).Select(i => (int)BigInteger.Zero.Range(DataSys.GetEnemy(4).Min, DataSys.GetEnemy(4).Max)).ToArray();
+        Assert.All(hps, h => Assert.InRange(h, 131, 477));
+        Assert.Contains(hps, h => h > 400);
+    }
+
+    [Fact]
+    public void ADestroyedRowIsNoLongerCalledBack()
+    {
+        CenterDown gone = Object.Instantiate(Resources.Load<GameObject>("Prefabs/Enmey/MapRow")).GetComponent<CenterDown>();
+        Object.Destroy(gone.gameObject);
+        GameFixture.Frames(1);
+        EventCenter.Broadcast(EGameEvet.StopMap);
+        Assert.False((bool)typeof(CenterDown).GetField("Bool", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(gone));
     }
 
     [Fact]

@@ -66,10 +66,12 @@ public class MainScreenJobs
         using (var run = new GameRun())
         {
             // The challenge button clears its badge; the 0.5 s badge timer runs on game time, so it stays off while
-            // the popup holds time at 0 and comes back once the popup closes.
+            // the popups hold time at 0 (also after the top one of two closes) and comes back once the last closes.
             string t = run.Play("wait 0.5", "click ChallengeBtn", "click game-menu-setting", "wait 1", "dump ChallengeBtn",
-                "click MusicSetWnd(Clone)/CloseBtn", "click ChallengeOpenWnd(Clone)/CloseBtn", "wait 1", "dump Canvas/View");
+                "click MusicSetWnd(Clone)/CloseBtn", "wait 1", "dump ChallengeBtn", "click ChallengeOpenWnd(Clone)/CloseBtn",
+                "wait 1", "dump Canvas/View");
             Assert.DoesNotContain("RedDot", GameRun.Part(t, "dump", 0));
+            Assert.DoesNotContain("RedDot", GameRun.Part(t, "dump", 1));
             string view = GameRun.Part(t, "dump");
             Assert.Contains("ChallengeBtn Button\n            RedDot", view);
             Assert.DoesNotContain("  ChallengeOpenWnd", view);

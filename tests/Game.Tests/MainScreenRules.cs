@@ -1,11 +1,13 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The rules J1-J5 and J43 rest on: the status check, the red-dot conditions, the loading panel, the text table.
+// The rules J1-J5 and J43 rest on: the status check, the red-dot conditions, the loading panel, the side menu, the
+// text table.
 [Collection("game")]
 public class MainScreenRules
 {
@@ -107,6 +109,26 @@ public class MainScreenRules
             Time.timeScale = scale;
             if (made) UnityEngine.Object.Destroy(canvas);
         }
+    }
+
+    [Fact]
+    public void SideMenuSlidesBetweenTheSameTwoPlaces()
+    {
+        // MainWnd's own slide (private) on its panel path, shown, hidden and shown again.
+        MainWnd wnd = new MainWnd();
+        Transform root = new GameObject("MainWnd(Clone)").transform, menu = new GameObject("RightArea").transform;
+        new GameObject("MainPanel").transform.SetParent(root, false);
+        menu.SetParent(root.Find("MainPanel"), false);
+        typeof(BaseWnd).GetProperty("SelfTransform").SetValue(wnd, root);
+        MethodInfo slide = typeof(MainWnd).GetMethod("AniSideEdge", BindingFlags.NonPublic | BindingFlags.Instance);
+        float[] xs = new[] { true, false, true }.Select(show =>
+        {
+            slide.Invoke(wnd, new object[] { show });
+            GameFixture.Frames(8);
+            return menu.localPosition.x;
+        }).ToArray();
+        UnityEngine.Object.Destroy(root.gameObject);
+        Assert.Equal(new[] { 570f, 1077f, 570f }, xs);
     }
 
     [Fact]

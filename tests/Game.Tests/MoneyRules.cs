@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Text;
@@ -137,7 +138,12 @@ public class MoneyRules
             Wnds.OpenWnd<RedEnvelopeWnd>();
             RedEnvelopeWnd red = Wnds.GetWnd<RedEnvelopeWnd>();
             Until(() => red.GetControl<Text>("TxtBtn").text.Contains("0/5"));
+            // The amounts have a '.' decimal point also on a device whose locale writes ','.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
             red.UserDatas(Invites(url, 1, "12.5", "20"));
+            CultureInfo.CurrentCulture = culture;
+            Assert.Equal(12.5f, red.list_userdata[0].money);
             Assert.Contains("（2/5）", red.GetControl<Text>("TxtBtn").text);
             Assert.Equal("100", red.GetControl<Text>("MoneyTxt").text);
             Func<int, float> face = i => red.GetControl<Image>("AddPoint" + i).transform.Find("UserFG(Clone)/Mask/HandImg").GetComponent<Coffee.UIExtensions.UIEffect>().effectFactor;

@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The rules under J18-J20: daily reset, claimed tasks, task targets, all-done box, achievement rewards, power box,
-// offline amount. Windows are made in-process on one canvas.
+// The rules under J18-J21: daily reset, claimed tasks, task targets, all-done box, achievement rewards, power box,
+// offline amount, the free mecha window's ad. Windows are made in-process on one canvas.
 [Collection("game")]
 public class RewardRules : IDisposable
 {
@@ -83,6 +83,8 @@ public class RewardRules : IDisposable
         Data.taskProgress[3] = 20;
         w.InitModel();
         click("BtnGetAward4");
+        // A refresh with the box still shut does not add its reward to the click again.
+        w.InitModel();
         click("TaskMaxBox");
         click("TaskMaxBox");
         Assert.Equal(dmd + 700, Dmd);
@@ -102,6 +104,12 @@ public class RewardRules : IDisposable
         click("AchievementMaxBox");
         Assert.Equal(dmd + 914, Dmd);
         Assert.Equal(new[] { 2, 6 }, new[] { Data.PowerProgress, Data.PowerCoin });
+        // With power for two boxes (20 and 28) and the window refreshed twice, one click opens one box.
+        Data.PowerCoin = 48;
+        w.InitModel();
+        w.InitModel();
+        click("AchievementMaxBox");
+        Assert.Equal(dmd + 934, Dmd);
         // The box's coins fly on a scaled timer; then the stand-ins go before the window closes (closing it with only
         // MainWnd left would start the main screen's map).
         Time.timeScale = 1;
@@ -110,6 +118,16 @@ public class RewardRules : IDisposable
         GameFixture.Frames(1);
         w.Close();
         SingLeton<MainData>.Instance.PlayerDataDmdCoin = dmd;
+    }
+
+    [Fact]
+    public void AFreeMechaWindowClosedBeforeItsAdArrivesIsNotMoved()
+    {
+        Wnds.OpenWnd<FreeMechaWnd>();
+        FreeMechaWnd w = Wnds.GetWnd<FreeMechaWnd>();
+        w.Close();
+        GameFixture.Frames(1);
+        Assert.Equal(Vector2.zero, w.GetControl<Image>("FreeBG").GetComponent<RectTransform>().anchoredPosition);
     }
 
     [Fact]
