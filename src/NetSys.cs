@@ -60,7 +60,7 @@ public class NetSys : MonoSingleton<NetSys>
     /// </summary>
     IEnumerator NetStatus(string action, WWWForm formData, CallBackNetDel trueEvent, CallBackNetDel falseEvent)
     {
-        UnityWebRequest webRequest =
+        using UnityWebRequest webRequest =
             UnityWebRequest.Post(DKWeChatUtils.GetServerURL(action), formData);
         yield return webRequest.SendWebRequest();
         if (webRequest.isNetworkError || webRequest.isHttpError)
@@ -113,7 +113,7 @@ public class NetSys : MonoSingleton<NetSys>
     /// </summary>
     IEnumerator NetStatus(string action, WWWForm formData)
     {
-        UnityWebRequest webRequest =
+        using UnityWebRequest webRequest =
             UnityWebRequest.Post(DKWeChatUtils.GetServerURL(action), formData);
         yield return webRequest.SendWebRequest();
         if (webRequest.isNetworkError || webRequest.isHttpError)
@@ -167,7 +167,7 @@ public class NetSys : MonoSingleton<NetSys>
     }
     IEnumerator WebLogin(string action, WWWForm formData)
     {
-        UnityWebRequest webRequest =
+        using UnityWebRequest webRequest =
             UnityWebRequest.Post(DKWeChatUtils.GetServerURL(action), formData);
         yield return webRequest.SendWebRequest();
         if (webRequest.isNetworkError || webRequest.isHttpError)
@@ -226,7 +226,7 @@ public class NetSys : MonoSingleton<NetSys>
     }
     IEnumerator WebSaveData(string action, WWWForm formData)
     {
-        UnityWebRequest webRequest =
+        using UnityWebRequest webRequest =
             UnityWebRequest.Post(DKWeChatUtils.GetServerURL(action), formData);
         yield return webRequest.SendWebRequest();
         if (webRequest.isNetworkError || webRequest.isHttpError)
@@ -272,7 +272,7 @@ public class NetSys : MonoSingleton<NetSys>
 
     IEnumerator WebReadData(string action, WWWForm formData)
     {
-        UnityWebRequest webRequest =
+        using UnityWebRequest webRequest =
             UnityWebRequest.Post(DKWeChatUtils.GetServerURL(action), formData);
         yield return webRequest.SendWebRequest();
         if (webRequest.isNetworkError || webRequest.isHttpError)
@@ -330,7 +330,7 @@ public class NetSys : MonoSingleton<NetSys>
 
     IEnumerator RedInfo(string action, WWWForm formData)
     {
-        UnityWebRequest webRequest =
+        using UnityWebRequest webRequest =
             UnityWebRequest.Post(DKWeChatUtils.GetServerURL(action), formData);
         yield return webRequest.SendWebRequest();
         if (webRequest.isNetworkError || webRequest.isHttpError)
@@ -375,7 +375,7 @@ public class NetSys : MonoSingleton<NetSys>
 
     IEnumerator RedCash(string action, WWWForm formData)
     {
-        UnityWebRequest webRequest =
+        using UnityWebRequest webRequest =
             UnityWebRequest.Post(DKWeChatUtils.GetServerURL(action), formData);
         yield return webRequest.SendWebRequest();
         if (webRequest.isNetworkError || webRequest.isHttpError)
@@ -420,7 +420,7 @@ public class NetSys : MonoSingleton<NetSys>
 
     IEnumerator RedCashStatus(string action, WWWForm formData, CallBackNetDel<int> callBack)
     {
-        UnityWebRequest webRequest =
+        using UnityWebRequest webRequest =
             UnityWebRequest.Post(DKWeChatUtils.GetServerURL(action), formData);
         yield return webRequest.SendWebRequest();
         if (webRequest.isNetworkError || webRequest.isHttpError)
@@ -500,7 +500,7 @@ public class NetSys : MonoSingleton<NetSys>
 
     IEnumerator DmdEarnCoin(string action, WWWForm formData, int coins, Action e)
     {
-        UnityWebRequest webRequest =
+        using UnityWebRequest webRequest =
             UnityWebRequest.Post(DKWeChatUtils.GetServerURL(action), formData);
         yield return webRequest.SendWebRequest();
         if (webRequest.isNetworkError || webRequest.isHttpError)
@@ -549,7 +549,7 @@ public class NetSys : MonoSingleton<NetSys>
 
     IEnumerator DmdCashInfo(string action, WWWForm formData, CallBackNetDel callBack)
     {
-        UnityWebRequest webRequest =
+        using UnityWebRequest webRequest =
             UnityWebRequest.Post(DKWeChatUtils.GetServerURL(action), formData);
         yield return webRequest.SendWebRequest();
         if (webRequest.isNetworkError || webRequest.isHttpError)
@@ -595,7 +595,7 @@ public class NetSys : MonoSingleton<NetSys>
 
     IEnumerator DmdCashCoin(string action, WWWForm formData)
     {
-        UnityWebRequest webRequest =
+        using UnityWebRequest webRequest =
             UnityWebRequest.Post(DKWeChatUtils.GetServerURL(action), formData);
         yield return webRequest.SendWebRequest();
         if (webRequest.isNetworkError || webRequest.isHttpError)
@@ -636,7 +636,7 @@ public class NetSys : MonoSingleton<NetSys>
 
     IEnumerator DmdCashRecord(string action, WWWForm formData, CallBackNetDel<List<History>> callBack)
     {
-        UnityWebRequest webRequest =
+        using UnityWebRequest webRequest =
             UnityWebRequest.Post(DKWeChatUtils.GetServerURL(action), formData);
         yield return webRequest.SendWebRequest();
         if (webRequest.isNetworkError || webRequest.isHttpError)
@@ -687,7 +687,7 @@ public class NetSys : MonoSingleton<NetSys>
 
     IEnumerator TxtYHXY(string action, WWWForm formData, Text text)
     {
-        UnityWebRequest webRequest =
+        using UnityWebRequest webRequest =
             UnityWebRequest.Post(DKWeChatUtils.GetServerURL(action), formData);
         yield return webRequest.SendWebRequest();
         if (webRequest.isNetworkError || webRequest.isHttpError)
@@ -713,7 +713,7 @@ public class NetSys : MonoSingleton<NetSys>
 
     IEnumerator TxtPrivacypolicy(string action, WWWForm formData, Text text)
     {
-        UnityWebRequest webRequest =
+        using UnityWebRequest webRequest =
             UnityWebRequest.Post(DKWeChatUtils.GetServerURL(action), formData);
         yield return webRequest.SendWebRequest();
         if (webRequest.isNetworkError || webRequest.isHttpError)
@@ -737,7 +737,7 @@ public class NetSys : MonoSingleton<NetSys>
     }
     IEnumerator NetworkPing(string action, WWWForm formData,Action e)
     {
-        UnityWebRequest webRequest =
+        using UnityWebRequest webRequest =
             UnityWebRequest.Post(DKWeChatUtils.GetServerURL(action), formData);
         yield return webRequest.SendWebRequest();
         if (webRequest.isNetworkError || webRequest.isHttpError)
@@ -806,6 +806,7 @@ public class NetSys : MonoSingleton<NetSys>
         //将PNG数据导出EncodeToPNG到文件
         bytes = texture1.EncodeToPNG();
         File.WriteAllBytes(sspath,bytes);
+        Destroy(texture1);
         SingLeton<WindowSys>.Instance.OpenWnd<ShareWnd>();
 
     }

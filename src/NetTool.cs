@@ -11,7 +11,7 @@ public class NetTool : MonoSingleton<NetTool>
     {
         // The sprite is set only on success; on failure the image keeps its previous sprite and
         // nothing is reported.
-        WWW www = new WWW(url);
+        using WWW www = new WWW(url);
         yield return www;
         if (string.IsNullOrEmpty(www.error))
         {
@@ -25,7 +25,7 @@ public class NetTool : MonoSingleton<NetTool>
     //图片下载
     public IEnumerator GetImage(string url, Image image, EGameEvet eGame)
     {
-        WWW www = new WWW(url);
+        using WWW www = new WWW(url);
         yield return www;
         // Exceptions from sprite creation or from event listeners are shown as a tip instead of
         // stopping the coroutine unhandled.

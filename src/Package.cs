@@ -471,9 +471,10 @@ public class Package : MonoSingleton<Package>
                     {
                         if (list_trans[i].GetChild(0).GetComponent<Attack>().Level == list_trans[j].GetChild(0).GetComponent<Attack>().Level)
                         {
-                            list_trans[j].GetChild(0).DOMove(list_trans[i].GetChild(0).position, 0.3f).OnComplete(() =>
+                            Transform l_item = list_trans[j].GetChild(0);
+                            l_item.DOMove(list_trans[i].GetChild(0).position, 0.3f).OnComplete(() =>
                             {
-                                MonoSingleton<Package>.Instance.SetItem(list_trans[j].GetChild(0));
+                                MonoSingleton<Package>.Instance.SetItem(l_item);
                             });
                             // At most one pair merges per tick. Later pairs wait for the following
                             // ticks.
