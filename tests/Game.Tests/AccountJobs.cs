@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using Xunit;
 
-// J34-J41, J44, J45: signing in and out, guest play, load and save, share, agreement texts, ads (start program).
+// Signing in and out, guest play, load and save, share, agreement texts, ads (start program).
 public class AccountJobs
 {
     const string Top = "dump game-top-bg", NoConsent = "请先阅读并同意用户协议和隐私政策";
@@ -21,7 +21,7 @@ public class AccountJobs
     static string Coins(GameRun run, string dump = Top) => GameRun.Part(run.Play("wait 1.5", dump), "dump");
 
     [Fact]
-    public void J34_WeChatLoginNeedsTheAgreementAndLoadsTheServerSave()
+    public void WeChatLoginNeedsTheAgreementAndLoadsTheServerSave()
     {
         using (var run = InWeChat())
         {
@@ -40,7 +40,7 @@ public class AccountJobs
     }
 
     [Fact]
-    public void J35_GuestPlaysAfterTheAgreementAndIsNotRemembered()
+    public void GuestPlaysAfterTheAgreementAndIsNotRemembered()
     {
         using (var run = InWeChat())
         {
@@ -54,7 +54,7 @@ public class AccountJobs
     }
 
     [Fact]
-    public void J36_GuestLogsInFromYKDLWndAndTheGameReloadsAsThatPlayer()
+    public void GuestLogsInFromYKDLWndAndTheGameReloadsAsThatPlayer()
     {
         using (var run = InWeChat())
         {
@@ -73,7 +73,7 @@ public class AccountJobs
     }
 
     [Fact]
-    public void J37_TheNewerCopyWinsTheDayResetsAndTheOldFormatLoads()
+    public void TheNewerCopyWinsTheDayResetsAndTheOldFormatLoads()
     {
         using (var run = InWeChat())
         {
@@ -93,7 +93,7 @@ public class AccountJobs
     }
 
     [Fact]
-    public void J38_LocalAndServerSavesReadBackTheSame()
+    public void LocalAndServerSavesReadBackTheSame()
     {
         using (var run = InWeChat())
         {
@@ -109,7 +109,7 @@ public class AccountJobs
     }
 
     [Fact]
-    public void J39_TheInviteCardIsCapturedSharedAndCounted()
+    public void TheInviteCardIsCapturedSharedAndCounted()
     {
         using (var run = InWeChat())
         {
@@ -128,7 +128,7 @@ public class AccountJobs
     }
 
     [Fact]
-    public void J40_AgreementAndPrivacyTextsComeFromTheServer()
+    public void AgreementAndPrivacyTextsComeFromTheServer()
     {
         using (var run = InWeChat())
         {
@@ -140,7 +140,7 @@ public class AccountJobs
     }
 
     [Fact]
-    public void J41_LogoutReturnsToTheLoginWindowAndForgetsTheCode()
+    public void LogoutReturnsToTheLoginWindowAndForgetsTheCode()
     {
         using (var run = InWeChat())
         {
@@ -154,7 +154,7 @@ public class AccountJobs
     }
 
     [Fact]
-    public void J44_AReadyVideoPaysAndANotReadyOneLoadsTheNext()
+    public void AReadyVideoPaysAndANotReadyOneLoadsTheNext()
     {
         using (var run = new GameRun())
         {
@@ -169,7 +169,7 @@ public class AccountJobs
     }
 
     [Fact]
-    public void J45_TheBannerLiftsTheBottomArea()
+    public void TheBannerLiftsTheBottomArea()
     {
         using (var run = new GameRun())
         {

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Under J34-J38: which save copy wins, the daily reset, the old format from the server, the error replies.
+// Under login, load and save: which save copy wins, the daily reset, the old format from the server, the error replies.
 [Collection("game")]
 public class AccountRules
 {

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// J11-J13: mechas shoot, enemy rows fall, kills pay; played through the start program (waits are game time).
+// Mechas shoot, enemy rows fall, kills pay; played through the start program (waits are game time).
 public class BattleJobs
 {
     const string Map = "dump Canvas/View/MainWnd(Clone)/MainPanel/GameMap";
@@ -21,7 +21,7 @@ public class BattleJobs
     }
 
     [Fact]
-    public void J11_BattleUnitsAimAtTheTouchAndShoot()
+    public void BattleUnitsAimAtTheTouchAndShoot()
     {
         using (var run = new GameRun())
         {
@@ -39,7 +39,7 @@ public class BattleJobs
     }
 
     [Fact]
-    public void J12_RowsFallPauseUnderAPopupBlowUpAndTheRescueRespawns()
+    public void RowsFallPauseUnderAPopupBlowUpAndTheRescueRespawns()
     {
         using (var run = new GameRun())
         {
@@ -66,7 +66,7 @@ public class BattleJobs
     }
 
     [Fact]
-    public void J13_KillsPayCoinsAndExperience()
+    public void KillsPayCoinsAndExperience()
     {
         using (var run = new GameRun())
         {

@@ -9,8 +9,8 @@ using Xunit;
 using Object = UnityEngine.Object;
 using Vector3 = UnityEngine.Vector3;
 
-// The rules J11-J13 rest on: enemy HP per floor, the rows' listeners, fire and fire speed per level with the boosts, the
-// kill payouts.
+// The rules the battle rests on: enemy HP per floor, the rows' listeners, fire and fire speed per level with the boosts,
+// the kill payouts.
 [Collection("game")]
 public class BattleRules : IDisposable
 {

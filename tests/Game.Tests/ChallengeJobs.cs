@@ -2,13 +2,13 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
-// J14-J15: the challenge overview and level list, and a challenge lost and then won, played through the start program.
+// The challenge overview and level list, and a challenge lost and then won, played through the start program.
 public class ChallengeJobs
 {
     const string List = "Canvas/View/ChallengeOpenWnd2(Clone)";
 
     [Fact]
-    public void J14_OverviewShowsProgressAndTheListOffersTheCurrentLevel()
+    public void OverviewShowsProgressAndTheListOffersTheCurrentLevel()
     {
         using (var run = new GameRun())
         {
@@ -28,7 +28,7 @@ public class ChallengeJobs
     }
 
     [Fact]
-    public void J15_ChallengeIsLostThenWonWithTheTouch()
+    public void ChallengeIsLostThenWonWithTheTouch()
     {
         using (var run = new GameRun())
         {

@@ -6,8 +6,8 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// The rules under J14-J15: the progress labels, the MaxLevel gate on the level list, a challenge lost and won, the gun
-// stopping with its window.
+// The rules under the challenge mode: the progress labels, the MaxLevel gate on the level list, a challenge lost and
+// won, the gun stopping with its window.
 [Collection("game")]
 public class ChallengeRules : IDisposable
 {

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// J6-J10: buying mechas, dragging/merging in the grid, NewWnd, the bin and NeedCoinWnd, played through the start program.
+// Buying mechas, dragging/merging in the grid, NewWnd, the bin and NeedCoinWnd, played through the start program.
 public class GridJobs
 {
     const string Down = "Canvas/View/MainWnd(Clone)/MainPanel/DownArea/";
@@ -29,7 +29,7 @@ public class GridJobs
     static bool Open(string dump, string wnd) => dump.Contains(wnd + "(Clone)\n");
 
     [Fact]
-    public void J6_BuyTheCurrentMecha()
+    public void BuyTheCurrentMecha()
     {
         using (var run = new GameRun())
         {
@@ -52,7 +52,7 @@ public class GridJobs
     }
 
     [Fact]
-    public void J7_DragPlacesSwapsMergesAndTheGridComesBack()
+    public void DragPlacesSwapsMergesAndTheGridComesBack()
     {
         using (var run = new GameRun())
         {
@@ -73,7 +73,7 @@ public class GridJobs
     }
 
     [Fact]
-    public void J8_NewTopLevelPaysDiamondsAndCoins()
+    public void NewTopLevelPaysDiamondsAndCoins()
     {
         using (var run = new GameRun())
         {
@@ -99,7 +99,7 @@ public class GridJobs
     }
 
     [Fact]
-    public void J9_DropOnTheBinSellsTheMecha()
+    public void DropOnTheBinSellsTheMecha()
     {
         using (var run = new GameRun())
         {
@@ -121,7 +121,7 @@ public class GridJobs
     }
 
     [Fact]
-    public void J10_NotEnoughCoinsVideoPaysOfflineCoin()
+    public void NotEnoughCoinsVideoPaysOfflineCoin()
     {
         using (var run = new GameRun())
         {

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The rules under J6-J10: prices (byTimes, rank and privilege discount), the coin check, the grid's drop rules and save.
+// The rules under the grid: prices (byTimes, rank and privilege discount), the coin check, the grid's drop rules and save.
 [Collection("game")]
 public class GridRules
 {

@@ -2,11 +2,11 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// J1-J5, J42, J43: start, main screen, popups, red dots, tips, settings, language, played through the start program.
+// Start, main screen, popups, red dots, tips, settings, language, played through the start program.
 public class MainScreenJobs
 {
     [Fact]
-    public void J1_BootsToTheMainScreen()
+    public void BootsToTheMainScreen()
     {
         using (var run = new GameRun(withServer: true))
         {
@@ -37,7 +37,7 @@ public class MainScreenJobs
     }
 
     [Fact]
-    public void J2_HudFollowsTheBalancesAndTheMenuOpensEachWindow()
+    public void HudFollowsTheBalancesAndTheMenuOpensEachWindow()
     {
         using (var run = new GameRun())
         {
@@ -61,7 +61,7 @@ public class MainScreenJobs
     }
 
     [Fact]
-    public void J3_PopupsPauseTheBattleUntilTheLastCloses()
+    public void PopupsPauseTheBattleUntilTheLastCloses()
     {
         using (var run = new GameRun())
         {
@@ -79,7 +79,7 @@ public class MainScreenJobs
     }
 
     [Fact]
-    public void J4_SignBadgeShowsUntilTodayIsSigned()
+    public void SignBadgeShowsUntilTodayIsSigned()
     {
         using (var run = new GameRun())
         {
@@ -98,7 +98,7 @@ public class MainScreenJobs
     }
 
     [Fact]
-    public void J5_TipShowsItsTextThenHides()
+    public void TipShowsItsTextThenHides()
     {
         using (var run = new GameRun(withServer: true))
         {
@@ -114,7 +114,7 @@ public class MainScreenJobs
     }
 
     [Fact]
-    public void J42_SoundAndVibrationSwitchAndSurviveARestart()
+    public void SoundAndVibrationSwitchAndSurviveARestart()
     {
         using (var run = new GameRun())
         {
@@ -129,7 +129,7 @@ public class MainScreenJobs
     }
 
     [Fact]
-    public void J43_TextsFollowTheSystemLanguage()
+    public void TextsFollowTheSystemLanguage()
     {
         foreach (var lg in new[] { new[] { "Chinese", "直接领取", "游客", "新兵Ⅰ", "剩余次数（3/3）", "总火力：5", "WithdrawaWnd" },
                                    new[] { "English", "Just claim", "Guest", "Recruit Ⅰ", "Spins left（3/3）", "Total firepower: 5", "GoldExchangeWnd" } })

@@ -6,8 +6,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The rules J1-J5 and J43 rest on: the status check, the red-dot conditions, the loading panel, the side menu, the
-// text table.
+// The rules the main screen and the language rest on: the status check, the red-dot conditions, the loading panel,
+// the side menu, the text table.
 [Collection("game")]
 public class MainScreenRules
 {

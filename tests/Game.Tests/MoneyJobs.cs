@@ -2,8 +2,9 @@ using System.Net.Http;
 using System.Text;
 using Xunit;
 
-// J28-J32: crediting diamonds, the gold exchange, the cash-out and its history, the invite red envelope, played through
-// the start program (J33 needs five finished invites, which the server stand-in never lists: see MoneyRules).
+// Crediting diamonds, the gold exchange, the cash-out and its history, the invite red envelope, played through the
+// start program (the five-invite reward needs five finished invites, which the server stand-in never lists: see
+// MoneyRules).
 public class MoneyJobs
 {
     const string Login = "click BtnWXDL", SignIn = "click Canvas/View/SignWnd(Clone)/lgTxt113";
@@ -21,7 +22,7 @@ public class MoneyJobs
     }
 
     [Fact]
-    public void J28_SignedInDiamondsReachTheServer()
+    public void SignedInDiamondsReachTheServer()
     {
         using (GameRun run = InWeChat())
         {
@@ -33,7 +34,7 @@ public class MoneyJobs
     }
 
     [Fact]
-    public void J29_DiamondsBuyGoldWithButtonsAndHold()
+    public void DiamondsBuyGoldWithButtonsAndHold()
     {
         using (var run = new GameRun())
         {
@@ -54,7 +55,7 @@ public class MoneyJobs
     }
 
     [Fact]
-    public void J30_CashOutTakesDiamondsAndTheServerSaysLack()
+    public void CashOutTakesDiamondsAndTheServerSaysLack()
     {
         using (GameRun run = InWeChat())
         {
@@ -80,7 +81,7 @@ public class MoneyJobs
     }
 
     [Fact]
-    public void J31_HistoryListsTheCashOuts()
+    public void HistoryListsTheCashOuts()
     {
         using (GameRun run = InWeChat())
         {
@@ -101,7 +102,7 @@ public class MoneyJobs
     }
 
     [Fact]
-    public void J32_InviteScreenShowsTheEnvelopeAndSharingCounts()
+    public void InviteScreenShowsTheEnvelopeAndSharingCounts()
     {
         using (GameRun run = InWeChat())
         {

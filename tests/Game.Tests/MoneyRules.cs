@@ -7,8 +7,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The rules under J28, J29, J32 and J33: the server's replies to earncoin, inviteelist, hbcashstatus and hbcash, the
-// exchange rate and steps, the invite slots and the red-envelope states (J30/J31 are in MoneyJobs).
+// The rules under the diamonds, the gold exchange and the invites: the server's replies to earncoin, inviteelist,
+// hbcashstatus and hbcash, the exchange rate and steps, the invite slots and the red-envelope states (the cash-out and
+// its history are in MoneyJobs).
 [Collection("game")]
 public class MoneyRules
 {

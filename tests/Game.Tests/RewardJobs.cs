@@ -5,7 +5,8 @@ using System.Text.RegularExpressions;
 using LitJson;
 using Xunit;
 
-// J16-J24 played through the start program. The second ad in a row is not ready yet (a tip), so some ads are clicked twice.
+// The rewards played through the start program. The second ad in a row is not ready yet (a tip), so some ads are
+// clicked twice.
 public abstract class RewardPlay
 {
     protected const string Sign = "click game-menu-sign", SignIn = "click SignWnd(Clone)/lgTxt113", Spin = "click LuckyRollBtn";
@@ -46,7 +47,7 @@ public abstract class RewardPlay
 public class RewardJobs : RewardPlay
 {
     [Fact]
-    public void J16_SignInDoubledByTheAdOncePerDay()
+    public void SignInDoubledByTheAdOncePerDay()
     {
         using var run = new GameRun();
         string t = run.Play("wait 0.5", Sign, "click DoubleSignBtn", "wait 0.3", SignIn, "wait 0.3", "dump SignWnd(Clone)",
@@ -57,7 +58,7 @@ public class RewardJobs : RewardPlay
     }
 
     [Fact]
-    public void J17_ThreeSpinsADayPaidOnLandingOrOnClose()
+    public void ThreeSpinsADayPaidOnLandingOrOnClose()
     {
         using var run = new GameRun();
         string t = run.Play("wait 0.5", "drag PackageOne/Slot0/Fighter(Clone) PackageTwo/Slot0", "click game-menu-lucky", Spin,
@@ -72,7 +73,7 @@ public class RewardJobs : RewardPlay
     }
 
     [Fact]
-    public void J18_DailyTasksClaimOnceGoThereAndResetNextDay()
+    public void DailyTasksClaimOnceGoThereAndResetNextDay()
     {
         using var run = new GameRun();
         const string Task = "click game-menu-task", Shut = "click DialWnd(Clone)/CloseBtn";
@@ -89,7 +90,7 @@ public class RewardJobs : RewardPlay
     }
 
     [Fact]
-    public void J19_ThreeDaysSignedPayTheAchievementPowerBoxNotYetFull()
+    public void ThreeDaysSignedPayTheAchievementPowerBoxNotYetFull()
     {
         using var run = new GameRun();
         for (int day = 0; day < 2; day++)
@@ -108,7 +109,7 @@ public class RewardJobs : RewardPlay
     }
 
     [Fact]
-    public void J20_OfflineCoinsAfterAnHourDoubledByTheAd()
+    public void OfflineCoinsAfterAnHourDoubledByTheAd()
     {
         using var run = new GameRun();
         run.Play("wait 0.5");
@@ -120,7 +121,7 @@ public class RewardJobs : RewardPlay
     }
 
     [Fact]
-    public void J23_SpeedAdsAddFiveMinutesUpToFifty()
+    public void SpeedAdsAddFiveMinutesUpToFifty()
     {
         using var run = new GameRun();
         const string Ad = "click SpeedShootBtn";
@@ -134,7 +135,7 @@ public class RewardJobs : RewardPlay
     }
 
     [Fact]
-    public void J24_AutoMergeAdMergesEqualMechasInStorage()
+    public void AutoMergeAdMergesEqualMechasInStorage()
     {
         using var run = new GameRun();
         Save(run, d => { d.MaxLevel = 5; d.areaDates[0].Level = d.areaDates[1].Level = 2; d.areaDates[2].Level = 1; });
@@ -146,11 +147,11 @@ public class RewardJobs : RewardPlay
     }
 }
 
-// J21 and J22 wait for their timers (16 s boxes, 72 s UFO) side by side.
+// The gift boxes and the UFO wait for their timers (16 s boxes, 72 s UFO) side by side.
 public class RewardGiftJobs : RewardPlay
 {
     [Fact]
-    public void J21_GiftBoxesDropAndOpenFreeMechaAndBigGift()
+    public void GiftBoxesDropAndOpenFreeMechaAndBigGift()
     {
         using var run = new GameRun();
         string t = run.Play(Wait(18, "dump dmdCoinTxt", "click SingLetonBox(Clone)/RotationObj/Img", "wait 0.2",
@@ -167,7 +168,7 @@ public class RewardGiftJobs : RewardPlay
 public class RewardUfoJobs : RewardPlay
 {
     [Fact]
-    public void J22_UfoGiftAdGivesFiveTimesKillCoins()
+    public void UfoGiftAdGivesFiveTimesKillCoins()
     {
         using var run = new GameRun();
         string t = run.Play(Wait(78, "click UFOBox(Clone)", "wait 0.2", "dump UFOGiftWnd(Clone)", "click UFOGiftWnd(Clone)/Button",

@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The rules under J18-J21: daily reset, claimed tasks, task targets, all-done box, achievement rewards, power box,
-// offline amount, the free mecha window's ad. Windows are made in-process on one canvas.
+// The rules under the tasks, achievements and gifts: daily reset, claimed tasks, task targets, all-done box, achievement
+// rewards, power box, offline amount, the free mecha window's ad. Windows are made in-process on one canvas.
 [Collection("game")]
 public class RewardRules : IDisposable
 {

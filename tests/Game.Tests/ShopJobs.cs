@@ -3,7 +3,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// J25-J27: the mecha shop, the privilege shop, career and rank up, played through the start program from a save.
+// The mecha shop, the privilege shop, career and rank up, played through the start program from a save.
 public class ShopJobs
 {
     const string Units = "AmateView/Viewport/Content/", Tiers = "PrivilegeView/Viewport/Content/";
@@ -25,7 +25,7 @@ public class ShopJobs
     }
 
     [Fact]
-    public void J25_MechaShopLocksOffersAnAdAndSellsForCoins()
+    public void MechaShopLocksOffersAnAdAndSellsForCoins()
     {
         using (var run = new GameRun())
         {
@@ -50,7 +50,7 @@ public class ShopJobs
     }
 
     [Fact]
-    public void J26_PrivilegesBoughtInTurnRaiseTheBonuses()
+    public void PrivilegesBoughtInTurnRaiseTheBonuses()
     {
         using (var run = new GameRun())
         {
@@ -79,7 +79,7 @@ public class ShopJobs
     }
 
     [Fact]
-    public void J27_RankUpPaysTheShownDiamonds()
+    public void RankUpPaysTheShownDiamonds()
     {
         using (var run = new GameRun())
         {

@@ -2,7 +2,8 @@ using System.Numerics;
 using UnityEngine;
 using Xunit;
 
-// The rules under J25-J27: the shop's lock and ad levels, privilege tiers and their bonuses, rank bonuses, rank-up experience.
+// The rules under the shops and the career: the shop's lock and ad levels, privilege tiers and their bonuses, rank
+// bonuses, rank-up experience.
 [Collection("game")]
 public class ShopRules
 {
