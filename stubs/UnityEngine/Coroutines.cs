@@ -100,7 +100,7 @@ namespace UnityEngine
                 }
                 wait = top.Current;
                 frame = Time.frameCount;
-                if (wait is IEnumerator e2 && !(wait is CustomYieldInstruction)) { stack.Push(e2); continue; }
+                if (wait is IEnumerator nested && !(wait is CustomYieldInstruction)) { stack.Push(nested); continue; }
                 if (wait is Coroutine c && c.done) continue;
                 if (wait is WaitForSeconds w) until = Time.time + w.seconds;
                 return;

@@ -55,7 +55,7 @@ namespace UnityEngine
     public static partial class PlayerPrefs
     {
         static Dictionary<string, object> data;
-        static string File_ => Path.Combine(Player.DataDir, "PlayerPrefs.txt");
+        static string FilePath => Path.Combine(Player.DataDir, "PlayerPrefs.txt");
 
         static Dictionary<string, object> Data
         {
@@ -63,8 +63,8 @@ namespace UnityEngine
             {
                 if (data != null) return data;
                 data = new Dictionary<string, object>();
-                if (File.Exists(File_))
-                    foreach (string line in File.ReadAllLines(File_, Encoding.UTF8))
+                if (File.Exists(FilePath))
+                    foreach (string line in File.ReadAllLines(FilePath, Encoding.UTF8))
                     {
                         string[] p = line.Split('\t');
                         if (p.Length != 3) continue;
@@ -99,7 +99,7 @@ namespace UnityEngine
                 string v = kv.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : kv.Value.ToString();
                 b.Append(Escape(kv.Key)).Append('\t').Append(type).Append('\t').Append(Escape(v)).Append('\n');
             }
-            File.WriteAllText(File_, b.ToString(), Encoding.UTF8);
+            File.WriteAllText(FilePath, b.ToString(), Encoding.UTF8);
         }
 
         public static void SetInt(string key, int value) { Put(key, value); }

@@ -87,7 +87,7 @@ namespace UnityEngine
         }
     }
 
-    // 视图文件 (.prefab): 每行 "<路径>: <项>; <项>; ..." , 根为 "." , 见 design.md §5
+    // 视图文件 (.prefab): 每行 "<路径>: <项>; <项>; ..." , 根为 "."
     internal static class ViewLoader
     {
         static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
