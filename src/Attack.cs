@@ -70,9 +70,9 @@ public class Attack : MonoBehaviour
     public void FaceVector(Transform target)
     {
         m_player = target;
-        // 57.29578 turns radians into degrees. Atan gives only -90 to 90, so the side test adds or
+        // Rad2Deg turns radians into degrees. Atan gives only -90 to 90, so the side test adds or
         // subtracts 90. Example: a target straight to the right gives 0 - 90 = -90.
-        angle = 57.29578f * Mathf.Atan((transform.position.y - m_player.position.y) / (transform.position.x - m_player.position.x));
+        angle = Mathf.Rad2Deg * Mathf.Atan((transform.position.y - m_player.position.y) / (transform.position.x - m_player.position.x));
         if ((transform.position.x - m_player.position.x) < 0)
             angle -= 90f;
         else
@@ -82,7 +82,7 @@ public class Attack : MonoBehaviour
     }
     public void FaceVector(Vector3 target)
     {
-        angle = 57.29578f * Mathf.Atan((transform.position.y - target.y) / (transform.position.x - target.x));
+        angle = Mathf.Rad2Deg * Mathf.Atan((transform.position.y - target.y) / (transform.position.x - target.x));
         if ((transform.position.x - target.x) < 0)
             angle -= 90f;
         else
@@ -118,7 +118,7 @@ public class Attack : MonoBehaviour
         if (gameObject.tag == Tags.fire && SingLeton<Map>.Instance.IsFindEnemy())
         {
             //创建子弹
-            SingLeton<MusicMgr>.Instance.PlaySound("Attack", false, 0.2f);
+            SingLeton<MusicMgr>.Instance.PlaySound(MusicStr.Sound_Attack, false, 0.2f);
 
             var Bullet = GameObjectManager.CreateGameObjectByPool(Resources.Load<GameObject>("Prefabs/Obj/Bullet2"));
             try

@@ -54,7 +54,7 @@ public abstract class BaseWnd
 
     public void Open()
     {
-        SingLeton<MusicMgr>.Instance.PlaySound("", false);
+        SingLeton<MusicMgr>.Instance.PlaySound(MusicStr.Sound_OpenWnd, false);
         // Windows are shown and hidden by moving them, not by deactivating them, so their
         // components stay active.
         SelfTransform.gameObject.transform.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
@@ -63,7 +63,7 @@ public abstract class BaseWnd
   
     public virtual void Close()
     {
-        SingLeton<MusicMgr>.Instance.PlaySound("Close",false);
+        SingLeton<MusicMgr>.Instance.PlaySound(MusicStr.Sound_Close,false);
         SelfTransform.gameObject.transform.GetComponent<RectTransform>().anchoredPosition = new Vector2(9999, 9999);
         // The indexer setter adds a missing key, so this does not throw for unregistered windows.
         SingLeton<WindowSys>.Instance.dic_WindowIsShow[this]=false;

@@ -149,7 +149,7 @@ public class DataSavaSys : MonoSingleton<DataSavaSys>
         }
         var localData = File.Exists(_Path) ? ReadLoadData(out localTime) : new PlayerData();
         // An empty "{}" reply or offline start yields a fresh PlayerData with the default time.
-        var netData = result != "{}" && isNet ? ReadNetData(result, out NetTime) : new PlayerData();
+        var netData = result != JsonObject.Empty && isNet ? ReadNetData(result, out NetTime) : new PlayerData();
         var net = NetDataIsRecently(NetTime, localTime);
 
         // With no local file the net copy is used even when it is a fresh default.

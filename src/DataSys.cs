@@ -942,7 +942,7 @@ public class DataSys
     /// </summary>
     public static void UpLevel()
     {
-        SingLeton<MusicMgr>.Instance.PlaySound("Lock", false);
+        SingLeton<MusicMgr>.Instance.PlaySound(MusicStr.Sound_Lock, false);
         // Exp is reduced by the cost at the current level, before Level is raised, so the next
         // rank's cost is deducted.
         SingLeton<MainData>.Instance.GameData.Exp -= ExpToUpLevel();

@@ -98,7 +98,7 @@ public class Enemy : MonoBehaviour
             if (coll.gameObject.layer == LayerMask.NameToLayer("Bullet"))
             {
                 Hp -= coll.gameObject.GetComponent<BulletMove>().attack;
-                SingLeton<MusicMgr>.Instance.PlaySound("", false);
+                SingLeton<MusicMgr>.Instance.PlaySound(MusicStr.Sound_Collide, false);
                 this.gameObject.GetComponent<Animator>().SetBool("IsPlay", true);
                 if (gameObject.activeSelf)
                 {
@@ -120,7 +120,7 @@ public class Enemy : MonoBehaviour
 
             if (coll.gameObject.layer == LayerMask.NameToLayer("Boom"))
             {
-                SingLeton<MusicMgr>.Instance.PlaySound("BigBoom", false);
+                SingLeton<MusicMgr>.Instance.PlaySound(MusicStr.Sound_BigBoom, false);
                 SingLeton<MusicMgr>.Instance.PlayVibrate();
                 EventCenter.Broadcast(EGameEvet.Event_BoomAllEnemy);
                 // A bomb hit also resets the map spawn counter to 0.
@@ -130,7 +130,7 @@ public class Enemy : MonoBehaviour
         else if (coll.gameObject.name == "BulletChanllenge")
         {
             Hp -= coll.gameObject.GetComponent<BulletMove>().attack;
-            SingLeton<MusicMgr>.Instance.PlaySound("", false);
+            SingLeton<MusicMgr>.Instance.PlaySound(MusicStr.Sound_Collide, false);
 
             if (Hp <= 0)
             {

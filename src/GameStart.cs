@@ -16,7 +16,7 @@ public class GameStart : MonoBehaviour
 
         LanguageSys.CheckAndSetUserLanguageBool();
         SingLeton<MainData>.Instance.InitData();
-        SingLeton<MusicMgr>.Instance.PlayBkMusic("bgm");
+        SingLeton<MusicMgr>.Instance.PlayBkMusic(MusicStr.BK_bgm);
         //初始化
         SingLeton<MusicMgr>.Instance.Init();
         StartGame();

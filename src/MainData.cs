@@ -77,7 +77,7 @@ public class MainData : SingLeton<MainData>
             case EBy_Glod.E_ByMache:
                 if (DataSys.Buffer2Spend(spend) <= SingLeton<MainData>.Instance.GameData.Glod)
                 {
-                    SingLeton<MusicMgr>.Instance.PlaySound("SucceeBuy", false, 1);
+                    SingLeton<MusicMgr>.Instance.PlaySound(MusicStr.Sound_SucceeBuy, false, 1);
                     // The callback runs before the coins are taken.
                     et.Invoke();
                     // The discounted price is both checked and deducted.
@@ -93,7 +93,7 @@ public class MainData : SingLeton<MainData>
             case EBy_Glod.E_ByItem:
                 if (spend <= SingLeton<MainData>.Instance.GameData.Glod)
                 {
-                    SingLeton<MusicMgr>.Instance.PlaySound("SucceeBuy", false, 1);
+                    SingLeton<MusicMgr>.Instance.PlaySound(MusicStr.Sound_SucceeBuy, false, 1);
                     et.Invoke();
                     SingLeton<MainData>.Instance.GameData.Glod -= spend;
                 }

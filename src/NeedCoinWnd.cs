@@ -17,7 +17,7 @@ public class NeedCoinWnd : BaseWnd
     }
     public override void InitModel()
     {
-        SingLeton< MusicMgr>.Instance.PlaySound("CoinNeed", false);
+        SingLeton< MusicMgr>.Instance.PlaySound(MusicStr.Sound_CoinNeed, false);
         SetRefresh();
         View();
     }

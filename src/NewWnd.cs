@@ -82,7 +82,7 @@ public class NewWnd : BaseWnd
         s.Insert(0, trans2.transform.DOLocalMoveX(0, 0.2f).OnComplete(() =>
         {
             UnityEngine.Object.Destroy(trans2.gameObject);
-            SingLeton<MusicMgr>.Instance.PlaySound("UnLockWorkStation", false);
+            SingLeton<MusicMgr>.Instance.PlaySound(MusicStr.Sound_Blend, false);
             MonoSingleton<Package>.Instance.PlayEffect(trans1, "particle_mergeWnd1");
             MonoSingleton<Package>.Instance.PlayEffect(trans1, "particle_mergeWnd2");
             GetControl<Image>("mechaIcon").sprite = Resources.Load<Sprite>("png/mecha-" + SingLeton<MainData>.Instance.GameData.MaxLevel);

@@ -524,7 +524,7 @@ public class Package : MonoSingleton<Package>
         sequence.Insert(0.17f, trans2.transform.DOLocalMoveX(0, 0.1f));
         sequence.Insert(0.17f, trans1.DOLocalMoveX(0, 0.1f).OnComplete(() =>
         {
-            SingLeton<MusicMgr>.Instance.PlaySound("UnLockWorkStation", false, 1f);
+            SingLeton<MusicMgr>.Instance.PlaySound(MusicStr.Sound_Blend, false, 1f);
             Destroy(trans2.gameObject);
             e(trans1);
             BlendBoxAnim(trans1);

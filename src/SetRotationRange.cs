@@ -6,7 +6,7 @@ public class SetRotationRange : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        SingLeton<MusicMgr>.Instance.PlaySound("coinDown",false);
+        SingLeton<MusicMgr>.Instance.PlaySound(MusicStr.Sound_GetCoin,false);
         // Integer Random.Range excludes 10, so z spins -10 to 9 degrees per frame.
         z = Random.Range(-10, 10);
     }

@@ -30,7 +30,7 @@ public class ShopWnd : BaseWnd
     public override void Close()
     {
         SingLeton<WindowSys>.Instance._allWnds.Remove(typeof(ShopWnd).Name);
-        SingLeton<MusicMgr>.Instance.PlaySound("Close", false, 1f);
+        SingLeton<MusicMgr>.Instance.PlaySound(MusicStr.Sound_Close, false, 1f);
         SingLeton<WindowSys>.Instance.dic_WindowIsShow[this] = false;
         SetWindow();
         GameObject.Destroy(SelfTransform.gameObject);

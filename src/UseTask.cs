@@ -74,18 +74,18 @@ public class UseTask : MonoSingleton<UseTask>
     public void EventAchievementMoney(int money)
     {
         // Slot 7 of achievemtps is the cumulative money achievement; coins earned are added to it.
-        if (SingLeton<MainData>.Instance.GameData.achievemtps[7].number == -1)
+        if (SingLeton<MainData>.Instance.GameData.achievemtps[(int)AchievementType.E_Money].number == -1)
             return;
-        SingLeton<MainData>.Instance.GameData.achievemtps[7].number += money;
+        SingLeton<MainData>.Instance.GameData.achievemtps[(int)AchievementType.E_Money].number += money;
     }
 
     //等级最大达成
     public void EventAchievementMechaLevel()
     {
-        if (SingLeton<MainData>.Instance.GameData.achievemtps[4].number == -1)
+        if (SingLeton<MainData>.Instance.GameData.achievemtps[(int)AchievementType.E_MechaLevel].number == -1)
             return;
         // Overwrites rather than adds, so slot 4 always mirrors the current MaxLevel.
-        SingLeton<MainData>.Instance.GameData.achievemtps[4].number = (int)SingLeton<MainData>.Instance.GameData.MaxLevel;
+        SingLeton<MainData>.Instance.GameData.achievemtps[(int)AchievementType.E_MechaLevel].number = (int)SingLeton<MainData>.Instance.GameData.MaxLevel;
     }
 
     /// <summary>

@@ -56,7 +56,7 @@ public class WordEffect : MonoSingleton<WordEffect>
         mSequence.Insert(0, Effect1.DOLocalMoveX(1200, TKmid + 0.2f));
         mSequence.Insert(0, Effect2.DOLocalMoveX(1200, TKmid + 0.2f));
 
-        SingLeton<MusicMgr>.Instance.PlaySound("Reset", false);
+        SingLeton<MusicMgr>.Instance.PlaySound(MusicStr.Sound_TxtEffect, false);
 
         mSequence.Insert(TK1, word.DOLocalMoveX(0, TK2 - TK1));
         // The getter also resets effectFactor to 0, so every play sweeps 0 to 1 over 0.7s (1.1 -
