@@ -101,8 +101,7 @@ public abstract class BaseWnd
 
     protected T FindClid<T>(string contorlName, T args)
     {
-        T embedded = SingLeton<GlobalMonoMgr>.Instance.GetTransform(SelfTransform, contorlName).GetComponent<T>();
-        return embedded;
+        return SingLeton<GlobalMonoMgr>.Instance.GetTransform(SelfTransform, contorlName).GetComponent<T>();
 
 
     }

@@ -129,7 +129,6 @@ public class ChallengeGameWnd : BaseWnd
     protected override void SetWindow()
     {
         base.SelfTransform.SetParent(SingLeton<WindowSys>.Instance.Window);
-        Transform View = SingLeton<WindowSys>.Instance.View;
         Time.timeScale = 1;
     }
 

@@ -31,7 +31,7 @@ public class ChallengeOpenWnd2 : BaseWnd
                 {
                     // If the current level is above MaxLevel, the method returns without drawing
                     // it.
-                    if (n2 > (long)SingLeton<MainData>.Instance.GameData.MaxLevel)
+                    if (n2 > SingLeton<MainData>.Instance.GameData.MaxLevel)
                     {
                         DKAdUtils.BannerHide();
                         return;

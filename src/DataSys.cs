@@ -567,13 +567,13 @@ public class DataSys
             slider = 1;
             return true;
         }
-        slider = (float)Power / (float)next;
+        slider = (float)Power / next;
         return false;
     }
     //成就领取
     public static void GetAchievementBox()
     {
-        if (AchievementNeedData(out float sli, out int next))
+        if (AchievementNeedData(out _, out int next))
         {
             // The box grants diamonds equal to the goal, then the goal is taken from PowerCoin;
             // any excess above the goal carries over.
@@ -933,7 +933,6 @@ public class DataSys
     public static BigInteger ExpToUpLevel()
     {
         int levelNow = (int)SingLeton<MainData>.Instance.GameData.Level + 1;
-        BigInteger bigInteger = SingLeton<MainData>.Instance.Rank_list[levelNow].Fire;
         // The cost uses the next rank's Fire value: 200 * Fire * (Level + 1).
         return 200 * SingLeton<MainData>.Instance.Rank_list[levelNow].Fire * levelNow;
     }

@@ -64,14 +64,12 @@ public class GameControl : MonoSingleton<GameControl>
         void func() { e(); }
         // The callback is handed to the login window only when tipsn is 2.
         void func1() { SingLeton<WindowSys>.Instance.OpenWnd<YKDLWnd>(); SingLeton<WindowSys>.Instance.GetWnd<YKDLWnd>().Refresh(tipsn, tipsn == 2 ? e : null); }
-        CallBackNetDel fun = new CallBackNetDel(func);
-        CallBackNetDel fun1 = new CallBackNetDel(func1);
         // Only a guest on the Chinese build, with isBeVersion set and WeChat available, sees the
         // login window; everyone else runs e at once.
         if (MonoSingleton<NetSys>.Instance.userInfo == null && LanguageSys.isChineseVersion && MonoSingleton<NetSys>.Instance.isBeVersion && DKWeChatUtils.Available())
-            fun1();
+            func1();
         else
-            fun();
+            func();
     }
     GameObject NetLoding;
     public void OpenNetLoading()

@@ -40,7 +40,7 @@ public class GlobalMonoMgr : SingLeton<GlobalMonoMgr>
     public void AddUpdateListener(UnityAction fun)
     {
         // 保证宿主存在，Update 才会被调
-        MonoController c = Controller;
+        _ = Controller;
         updateEvent += fun;
     }
 

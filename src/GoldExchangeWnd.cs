@@ -29,14 +29,12 @@ public class GoldExchangeWnd : BaseWnd
         UnityEngine.EventSystems.EventTrigger.Entry entry = new UnityEngine.EventSystems.EventTrigger.Entry();
         entry.eventID = UnityEngine.EventSystems.EventTriggerType.PointerDown;
         entry.callback = new UnityEngine.EventSystems.EventTrigger.TriggerEvent();
-        UnityEngine.Events.UnityAction<UnityEngine.EventSystems.BaseEventData> unityAction = new UnityEngine.Events.UnityAction<UnityEngine.EventSystems.BaseEventData>(OpenLongOnClick);
-        entry.callback.AddListener(unityAction);
+        entry.callback.AddListener(OpenLongOnClick);
         addtrigger.triggers.Add(entry);
         UnityEngine.EventSystems.EventTrigger.Entry entry2 = new UnityEngine.EventSystems.EventTrigger.Entry();
         entry2.eventID = UnityEngine.EventSystems.EventTriggerType.PointerUp;
         entry2.callback = new UnityEngine.EventSystems.EventTrigger.TriggerEvent();
-        UnityEngine.Events.UnityAction<UnityEngine.EventSystems.BaseEventData> unityAction2 = new UnityEngine.Events.UnityAction<UnityEngine.EventSystems.BaseEventData>(StopLongOnClick);
-        entry2.callback.AddListener(unityAction2);
+        entry2.callback.AddListener(StopLongOnClick);
         addtrigger.triggers.Add(entry2);
 
          subtrigger= GetControl<Button>("Sub").gameObject.AddComponent<UnityEngine.EventSystems.EventTrigger>();
@@ -44,14 +42,12 @@ public class GoldExchangeWnd : BaseWnd
         UnityEngine.EventSystems.EventTrigger.Entry entr3 = new UnityEngine.EventSystems.EventTrigger.Entry();
         entr3.eventID = UnityEngine.EventSystems.EventTriggerType.PointerDown;
         entr3.callback = new UnityEngine.EventSystems.EventTrigger.TriggerEvent();
-        UnityEngine.Events.UnityAction<UnityEngine.EventSystems.BaseEventData> unityAction3 = new UnityEngine.Events.UnityAction<UnityEngine.EventSystems.BaseEventData>(OpenLongOnClickSub);
-        entr3.callback.AddListener(unityAction3);
+        entr3.callback.AddListener(OpenLongOnClickSub);
         subtrigger.triggers.Add(entr3);
         UnityEngine.EventSystems.EventTrigger.Entry entr4 = new UnityEngine.EventSystems.EventTrigger.Entry();
         entr4.eventID = UnityEngine.EventSystems.EventTriggerType.PointerUp;
         entr4.callback = new UnityEngine.EventSystems.EventTrigger.TriggerEvent();
-        UnityEngine.Events.UnityAction<UnityEngine.EventSystems.BaseEventData> unityAction4 = new UnityEngine.Events.UnityAction<UnityEngine.EventSystems.BaseEventData>(StopLongOnClickSub);
-        entr4.callback.AddListener(unityAction4);
+        entr4.callback.AddListener(StopLongOnClickSub);
         subtrigger.triggers.Add(entr4);
     }
     public override void InitModel()
@@ -60,7 +56,7 @@ public class GoldExchangeWnd : BaseWnd
         _dmd=0;
         // Rate factor is the squared game level, floored at 1 so the divisor in refresh is never
         // zero; level 3 gives 9, i.e. 90 gold per diamond.
-        _double2Level=(int)Mathf.Max(1f,(float)(SingLeton<MainData>.Instance.GameData.Level*SingLeton<MainData>.Instance.GameData.Level));
+        _double2Level=(int)Mathf.Max(1f,SingLeton<MainData>.Instance.GameData.Level*SingLeton<MainData>.Instance.GameData.Level);
          View();
     }
     void End()
@@ -105,7 +101,7 @@ public class GoldExchangeWnd : BaseWnd
     {
         // Diamond cost truncated to two decimals via integer division; 150 gold at rate 40 gives
         // 15000/40 = 375, shown as 3.75.
-        _dmd=(float)((float)(_glod*100/( _double2Level*10)))/100;
+        _dmd=(float)(_glod*100/( _double2Level*10))/100;
         View();
     }
     void View()

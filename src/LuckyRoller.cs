@@ -97,7 +97,7 @@ public class LuckyRoller : MonoBehaviour
                             SingLeton<WindowSys>.Instance.GetWnd<DialWnd>().fourBox += 1;
                             break;
                         case 0:
-                            MonoSingleton<UICurrencyCollect>.Instance.Paly(E_TipsAni.Dmd, SingLeton<WindowSys>.Instance.GetWnd<DialWnd>().SelfTransform, (System.Numerics.BigInteger)200, true);
+                            MonoSingleton<UICurrencyCollect>.Instance.Paly(E_TipsAni.Dmd, SingLeton<WindowSys>.Instance.GetWnd<DialWnd>().SelfTransform, 200, true);
                             break;
                         default:
                             break;

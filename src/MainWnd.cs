@@ -27,8 +27,7 @@ public class MainWnd : BaseWnd
 
         // Every 60 seconds the invite red-envelope badge is shown again after the player dismissed
         // it.
-        TimerCallBack onClickPyMecha = (objs) => homeredparent.SetActive(true);
-        Timer.CallBackOfIntervalTimer(60, onClickPyMecha);
+        Timer.CallBackOfIntervalTimer(60, (objs) => homeredparent.SetActive(true));
 
     }
     void OnClickAddListener()
@@ -291,7 +290,6 @@ public class MainWnd : BaseWnd
     protected override void SetWindow()
     {
         SelfTransform.SetParent(SingLeton<WindowSys>.Instance.Window);
-        var parent = SingLeton<WindowSys>.Instance.View;
         Time.timeScale = 1;
         var oldstate = SingLeton<WindowSys>.Instance.MapContorl;
         SingLeton<WindowSys>.Instance.MapContorl = EGameEvet.Event_Down;

@@ -49,7 +49,6 @@ public class NeedCoinWnd : BaseWnd
     protected override void SetWindow()
     {
         SelfTransform.SetParent(SingLeton<WindowSys>.Instance.Window);
-        var parent = SingLeton<WindowSys>. Instance.View;
     }
     public override void SetView()
     {

@@ -450,8 +450,7 @@ public class NetSys : MonoSingleton<NetSys>
 
                     // A status that is not an integer is reported as 3, the same value used for
                     // the "no" reply.
-                    int i = int.TryParse(sta.status, out int ir) ? ir : 3;
-                    callBack(i);
+                    callBack(int.TryParse(sta.status, out int ir) ? ir : 3);
                     UseTask.Instance.EventAchievement(AchievementType.E_Withdraw);
                 }
             }

@@ -503,8 +503,7 @@ public class Package : MonoSingleton<Package>
     }
     private void Play(Transform trans, bool isfire = false)
     {
-        CallBack callBack = UpLevel;
-        AniPlay(trans, callBack, isfire);
+        AniPlay(trans, UpLevel, isfire);
     }
 
     /// <summary>
@@ -543,7 +542,7 @@ public class Package : MonoSingleton<Package>
         coin.transform.SetParent(GameObject.Find("Canvas").transform);
         coin.transform.position = boom.position;
         coin.transform.localScale = Vector3.one;
-        Tween tween = coin.transform.DOMove(GameObject.Find(str).transform.position, time).OnComplete(() =>
+        coin.transform.DOMove(GameObject.Find(str).transform.position, time).OnComplete(() =>
         {
             if (action != null)
             {

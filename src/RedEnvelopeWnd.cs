@@ -91,10 +91,10 @@ public class RedEnvelopeWnd : BaseWnd
 		{
 			// GrayPoint is the 1-based index of the first non-inactive invitee among the first
 			// five; the bubble steps 149.5 per slot, e.g. 1 gives -225, 3 gives -75.5.
-			GetControl<Image>("BubbleFaiger").GetComponent<RectTransform>().anchoredPosition = new Vector2(-374.5f + (float)GrayPoint * 149.5f, -310f);
+			GetControl<Image>("BubbleFaiger").GetComponent<RectTransform>().anchoredPosition = new Vector2(-374.5f + GrayPoint * 149.5f, -310f);
 			// The bubble image flips side past slot 2 so it stays inside the panel.
 			GetControl<Image>("BubbleImg").GetComponent<RectTransform>().anchoredPosition = new Vector2((GrayPoint > 2) ? (-130f) : 130f, -45f);
-			GetControl<Text>("TxtInactive").GetComponent<RectTransform>().anchoredPosition = new Vector2(-374.5f + (float)GrayPoint * 149.5f, -170f);
+			GetControl<Text>("TxtInactive").GetComponent<RectTransform>().anchoredPosition = new Vector2(-374.5f + GrayPoint * 149.5f, -170f);
 		}
 	}
 

@@ -39,7 +39,6 @@ public class ShopWnd : BaseWnd
     protected override void SetWindow()
     {
         SelfTransform.SetParent(SingLeton<WindowSys>.Instance.Window);
-        var view = SingLeton<WindowSys>.Instance.View;       
     }
     public override void SetView()
     {

@@ -69,7 +69,7 @@ public class TaskWnd : BaseWnd
             GetControl<Slider>("Slider" + index).value = 1;
             return;
         }
-        GetControl<Slider>("Slider" + index).value = (float)num / (float)progress;
+        GetControl<Slider>("Slider" + index).value = (float)num / progress;
         GetControl<Slider>("Slider" + index).transform.Find("BackGroundTxt").GetComponent<Text>().text = num + "/" + progress; ;
 
     }
@@ -183,7 +183,7 @@ public class TaskWnd : BaseWnd
             {
                 SetAchievementStr(i, Strtask);
             }
-            SelfTransform.Find("MainPanel/SVAchievement/Viewport/Content/Achievement" + i + "/Slider").GetComponent<Slider>().value = (float)achievemtSole.number / (float)Max;//Slidet 当前数值
+            SelfTransform.Find("MainPanel/SVAchievement/Viewport/Content/Achievement" + i + "/Slider").GetComponent<Slider>().value = (float)achievemtSole.number / Max;//Slidet 当前数值
             SelfTransform.Find("MainPanel/SVAchievement/Viewport/Content/Achievement" + i + "/Slider/AchievementNumber").GetComponent<Text>().text = achievemtSole.number.ToString() + "/" + Max.ToString();//Slidet UI
         }
         PowerSliderView();

@@ -70,7 +70,6 @@ public class TipsWnd : BaseWnd
     protected override void SetWindow()
     {
         SelfTransform.SetParent(SingLeton<WindowSys>.Instance.Window);
-        var view = SingLeton<WindowSys>.Instance.View;
     }
     public override void SetView()
     {
