@@ -66,14 +66,14 @@ public class Attack : MonoBehaviour
 
 
     float angle;
-    Transform m_player;
+    Transform m_target;
     public void FaceVector(Transform target)
     {
-        m_player = target;
+        m_target = target;
         // Rad2Deg turns radians into degrees. Atan gives only -90 to 90, so the side test adds or
         // subtracts 90. Example: a target straight to the right gives 0 - 90 = -90.
-        angle = Mathf.Rad2Deg * Mathf.Atan((transform.position.y - m_player.position.y) / (transform.position.x - m_player.position.x));
-        if ((transform.position.x - m_player.position.x) < 0)
+        angle = Mathf.Rad2Deg * Mathf.Atan((transform.position.y - m_target.position.y) / (transform.position.x - m_target.position.x));
+        if ((transform.position.x - m_target.position.x) < 0)
             angle -= 90f;
         else
             angle += 90f;

@@ -5,7 +5,7 @@ public class AudioSys : SingLeton<AudioSys>
 {
     AudioSource bgAudio;
     AudioSource uiAudio;
-    private Dictionary<string, AudioClip> adDic = new Dictionary<string, AudioClip>();
+    private Dictionary<string, AudioClip> clipDic = new Dictionary<string, AudioClip>();
     /// <summary>
     /// Must be called before any Play method, since both sources start null.
     /// </summary>
@@ -16,17 +16,17 @@ public class AudioSys : SingLeton<AudioSys>
     }
     public AudioClip LoadAudio(string path, bool cache = false)
     {
-        AudioClip ad;
+        AudioClip clip;
         // Only cached clips are reused. Uncached ones are loaded again on every call.
-        if (!adDic.TryGetValue(path, out ad))
+        if (!clipDic.TryGetValue(path, out clip))
         {
-            ad = Resources.Load<AudioClip>("Audio/" + path);
+            clip = Resources.Load<AudioClip>("Audio/" + path);
             if (cache)
             {
-                adDic.Add(path, ad);
+                clipDic.Add(path, clip);
             }
         }
-        return ad;
+        return clip;
     }
     public void PlayBGMusic(string ABname, string name, bool isloop = true)
     {

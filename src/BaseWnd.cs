@@ -22,7 +22,7 @@ public abstract class BaseWnd
 
     private string lgTxt = "lgTxt";
 
-    protected DKListener.VideoAdsCompletedHandler he;
+    protected DKListener.VideoAdsCompletedHandler adCompletedHandler;
 
     protected System.Action adAction;
 
@@ -121,15 +121,15 @@ public abstract class BaseWnd
     {
         SelfTransform.SetParent(SingLeton<WindowSys>.Instance.Window);
 
-        Transform a = SingLeton<WindowSys>.Instance.View;
-        if (a.childCount == 1 && a.GetChild(0).name == "MainWnd(Clone)")
+        Transform view = SingLeton<WindowSys>.Instance.View;
+        if (view.childCount == 1 && view.GetChild(0).name == "MainWnd(Clone)")
         {
 
 
             Time.timeScale = 1;
-            EGameEvet nxetEvent = SingLeton<WindowSys>.Instance.MapContorl;
+            EGameEvet oldEvent = SingLeton<WindowSys>.Instance.MapContorl;
             SingLeton<WindowSys>.Instance.MapContorl = EGameEvet.Event_Down;
-            if (nxetEvent != SingLeton<WindowSys>.Instance.MapContorl)
+            if (oldEvent != SingLeton<WindowSys>.Instance.MapContorl)
             {
 
                 EventCenter.Broadcast(SingLeton<WindowSys>.Instance.MapContorl);
@@ -286,9 +286,9 @@ public abstract class BaseWnd
         DKListener.VideoAdsCompletedHandler listener = new DKListener.VideoAdsCompletedHandler(PlayAD);
 
         // Subscribes before Show so the completion callback is not missed. The handler is kept in
-        // he so PlayAD can remove it.
+        // adCompletedHandler so PlayAD can remove it.
         DKListener.VideoAdsCompletedEvent += listener;
-        he = listener;
+        adCompletedHandler = listener;
 
         if (DKVideoAds.IsReady())
         {
@@ -318,11 +318,11 @@ public abstract class BaseWnd
     private void PlayAD(int i) {
         if (i == 0)
         {
-            DKListener.VideoAdsCompletedEvent -= he;
+            DKListener.VideoAdsCompletedEvent -= adCompletedHandler;
             adAction();
         }
         else {
-            DKListener.VideoAdsCompletedEvent -= he;
+            DKListener.VideoAdsCompletedEvent -= adCompletedHandler;
         }
     }
 }

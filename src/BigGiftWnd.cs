@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class BigGiftWnd : BaseWnd
 {
-    private uint n;
+    private uint level;
 
     private DKListener.NativeReceivedHandler handler;
     public override void Initial()
@@ -21,7 +21,7 @@ public class BigGiftWnd : BaseWnd
 
     public override void InitModel()
     {
-        n = (uint)DataSys.MacheLevel();
+        level = (uint)DataSys.MacheLevel();
         handler = new DKListener.NativeReceivedHandler(ShowReceiveAD);
         DKListener.NativeReceivedEvent += handler;
         DKNativeAds.Load(0);
@@ -41,7 +41,7 @@ public class BigGiftWnd : BaseWnd
     {
         GetControl<Text>("lgTxt147").text = LanguageSys.GetLanguage(147) + BigIntegers.GetStr(new System.Numerics.BigInteger(SingLeton<MainData>.Instance.PlayerDataDmdCoin)) + "<color=#F5E945>≈" +
             (MonoSingleton<NetSys>.Instance.userInfo == null ? "0" : Mathf.Max(0, SingLeton<MainData>.Instance.PlayerDataDmdCoin * float.Parse(MonoSingleton<NetSys>.Instance.userInfo.coincashratio, System.Globalization.CultureInfo.InvariantCulture)).ToString("f2")) + "元</color>";
-        GetControl<Image>("MechaBG").sprite = Resources.Load<Sprite>("png/mecha-" + n);
+        GetControl<Image>("MechaBG").sprite = Resources.Load<Sprite>("png/mecha-" + level);
     }
 
     private void GetMache()
@@ -50,7 +50,7 @@ public class BigGiftWnd : BaseWnd
         Close();
         // GameControl.AddFighter does not check for room; the storage-full tip (177) shows for the rest.
         for (int i = 0; i < 4 && MonoSingleton<Package>.Instance.IsHavnullTrans4Package(); i++)
-            MonoSingleton<GameControl>.Instance.AddFighter(n);
+            MonoSingleton<GameControl>.Instance.AddFighter(level);
     }
 
     private void GetDmd()

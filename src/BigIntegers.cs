@@ -87,10 +87,10 @@ public static class BigIntegers
     /// gives "1k". An empty array throws, because its length mod 3 is 0 and that case reads three
     /// characters.
     /// </summary>
-    public static string GetMinStr(char[] ags)
+    public static string GetMinStr(char[] digits)
     {
         string temp = "0";
-        char[] chars = ags;
+        char[] chars = digits;
         string str = "";
         int diguit = chars.Length % 3;
         str = GetUnit(chars.Length);
@@ -115,22 +115,22 @@ public static class BigIntegers
     /// <summary>
     /// 游戏币数量前三位数
     /// </summary>
-    public static void GetExpdent(this BigInteger integer, out int lenght, out char number1, out char number2, out char number3, out char[] ags)
+    public static void GetExpdent(this BigInteger integer, out int lenght, out char number1, out char number2, out char number3, out char[] digits)
     {
         // Gives the digit count and the first three characters. Missing characters stay 'o',
         // because the exception for a short array is swallowed after the earlier ones are set. For
         // example, 42 gives length 2 with '4', '2' and 'o'.
         string temp = integer.ToString();
-        ags = temp.ToCharArray();
-        lenght = ags.Length;
+        digits = temp.ToCharArray();
+        lenght = digits.Length;
         number1 = 'o';
         number2 = 'o';
         number3 = 'o';
         try
         {
-            number1 = ags[0];
-            number2 = ags[1];
-            number3 = ags[2];
+            number1 = digits[0];
+            number2 = digits[1];
+            number3 = digits[2];
         }
         catch (Exception)
         {

@@ -7,13 +7,13 @@ public class CenterDown : MonoBehaviour
     /// </summary>
     private bool iscreat;
     public E_Down _Down;
-    bool Bool = false;
+    bool destroyWhenEmpty = false;
 
     private void OnEnable()
     {
         iscreat = false;
-        EventCenter.AddListener(EGameEvet.Event_BoomAllEnemy, SetBool);
-        EventCenter.AddListener(EGameEvet.StopMap, SetBool);
+        EventCenter.AddListener(EGameEvet.Event_BoomAllEnemy, SetDestroyWhenEmpty);
+        EventCenter.AddListener(EGameEvet.StopMap, SetDestroyWhenEmpty);
         // Registered on enable and removed only in OnDestroy, so a row disabled without being
         // destroyed stays in the list.
         SingLeton<MainData>.Instance.List_CenterDown.Add(transform);
@@ -22,8 +22,8 @@ public class CenterDown : MonoBehaviour
     private void OnDisable()
     {
         // The listeners go with the row, so a destroyed or hidden row is not called back.
-        EventCenter.RemoveListener(EGameEvet.Event_BoomAllEnemy, SetBool);
-        EventCenter.RemoveListener(EGameEvet.StopMap, SetBool);
+        EventCenter.RemoveListener(EGameEvet.Event_BoomAllEnemy, SetDestroyWhenEmpty);
+        EventCenter.RemoveListener(EGameEvet.StopMap, SetDestroyWhenEmpty);
     }
 
     private void FixedUpdate()
@@ -46,7 +46,7 @@ public class CenterDown : MonoBehaviour
         }
     }
 
-    private void SetBool()
+    private void SetDestroyWhenEmpty()
     {
 
         try
@@ -59,12 +59,12 @@ public class CenterDown : MonoBehaviour
 
         // After a bomb or stop, the row is destroyed as soon as it has no children, even above
         // -340.
-        Bool = true;
+        destroyWhenEmpty = true;
     }
 
     private void Update()
     {
-        if (Bool && gameObject.transform.childCount <= 0)
+        if (destroyWhenEmpty && gameObject.transform.childCount <= 0)
         {
             Destroy(transform.gameObject);
         }

@@ -97,15 +97,15 @@ public class ChallengeAttack : MonoBehaviour
 
     private void AttackTarget(object[] objs)
     {
-        GameObject gameObj = GameObjectManager.CreateGameObjectByPool(Resources.Load<GameObject>("Prefabs/Obj/BulletChanllenge"), null);
+        GameObject bullet = GameObjectManager.CreateGameObjectByPool(Resources.Load<GameObject>("Prefabs/Obj/BulletChanllenge"), null);
 
-        gameObj.GetComponent<ParticleSystem>().textureSheetAnimation.SetSprite(0,
+        bullet.GetComponent<ParticleSystem>().textureSheetAnimation.SetSprite(0,
             SingLeton<MainData>.Instance.bulletSpr[level - 1]);
 
-        gameObj.transform.position = this.transform.position;
-        gameObj.transform.rotation = this.transform.rotation;
+        bullet.transform.position = this.transform.position;
+        bullet.transform.rotation = this.transform.rotation;
         // Challenge bullets always deal a fixed 20 damage whatever the level.
-        gameObj.GetComponent<BulletMove>().attack = 20;
-        gameObj.GetComponent<BulletMove>().Move();
+        bullet.GetComponent<BulletMove>().attack = 20;
+        bullet.GetComponent<BulletMove>().Move();
     }
 }

@@ -12,7 +12,7 @@ public class ChallengeGameWnd : BaseWnd
 
     private Vector3 position;
 
-    private int n;
+    private int targetCount;
     public override void Initial()
     {
         // Looks the grid up by its full scene path, so this only works while the window's instance
@@ -45,11 +45,11 @@ public class ChallengeGameWnd : BaseWnd
 
     /// <summary>
     /// index is the number of targets wanted, but each cell only has a 50% chance to take one, so
-    /// fewer than index may be placed; n holds the real count.
+    /// fewer than index may be placed; targetCount holds the real count.
     /// </summary>
     public void ShowMap(int index)
     {
-        n = 0;
+        targetCount = 0;
         GetControl<Image>("Mecha").gameObject.GetComponent<ChallengeAttack>().Level = (uint)index;
       
         TransWay.DelateAllChild(parent);
@@ -57,19 +57,19 @@ public class ChallengeGameWnd : BaseWnd
         // first.
         for (int i = 63; i >= 0; i--)
         {
-            bool b;
-            if (UnityEngine.Random.Range(0, 2) == 1 && n < index)
+            bool isTarget;
+            if (UnityEngine.Random.Range(0, 2) == 1 && targetCount < index)
             {
-                b = true;
-                n++;
+                isTarget = true;
+                targetCount++;
             }
             else
             {
-                b = false;
+                isTarget = false;
             }
-            GameObject obj = b ? (UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Enmey/chanllageBox"))) : (UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Enmey/nullBox")));
+            GameObject obj = isTarget ? (UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Enmey/chanllageBox"))) : (UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Enmey/nullBox")));
 
-            if (b)
+            if (isTarget)
             {
                 obj.GetComponent<Enemy>().Hp = 100;
                 obj.GetComponent<Enemy>().Creator = new ConcreteCreatorChallange();
@@ -86,8 +86,8 @@ public class ChallengeGameWnd : BaseWnd
 
     private void Updata()
     {
-        // Once every target is gone, only the 64 - n empty boxes remain, and this counts as a win.
-        if (parent.childCount == 64 - n)
+        // Once every target is gone, only the 64 - targetCount empty boxes remain, and this counts as a win.
+        if (parent.childCount == 64 - targetCount)
         {
             Close();
             // Removing the listener straight away keeps the win from being handled again on the
@@ -139,9 +139,9 @@ public class ChallengeGameWnd : BaseWnd
 
         // Broadcasts StopMap only when the map state actually changes; if it was already stopped,
         // the map lock is released instead.
-        EGameEvet l = SingLeton<WindowSys>.Instance.MapContorl;
+        EGameEvet oldEvent = SingLeton<WindowSys>.Instance.MapContorl;
         SingLeton<WindowSys>.Instance.MapContorl = EGameEvet.StopMap;
-        if (l != SingLeton<WindowSys>.Instance.MapContorl)
+        if (oldEvent != SingLeton<WindowSys>.Instance.MapContorl)
         {
             EventCenter.Broadcast(SingLeton<WindowSys>.Instance.MapContorl);
         }

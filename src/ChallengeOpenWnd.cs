@@ -23,9 +23,9 @@ public class ChallengeOpenWnd : BaseWnd
 
     private void View()
     {
-        DataSys.ChallengeProgress(out int n, out int mey);
-        GetControl<Text>("PCTTxt1").text = n + "%";
-        GetControl<Text>("PCTTxt2").text = mey + "%";
+        DataSys.ChallengeProgress(out int now, out int next);
+        GetControl<Text>("PCTTxt1").text = now + "%";
+        GetControl<Text>("PCTTxt2").text = next + "%";
         GetControl<Image>("ImgSlider").fillAmount = 0.5F;
         // Overwrites the placeholder fill set just above. Progress within a block of 10: a
         // progress of 13 gives (12 % 10) / 10 = 0.2.

@@ -13,11 +13,11 @@ public class ChallengeOpenWnd2 : BaseWnd
     public override void InitModel()
     {
         GetControl<Text>("SliderTxt").text = SingLeton<MainData>.Instance.GameData.ChallengeProgress + "/60";
-        DataSys.ChallengeProgress(out int n, out int mey);
-        GetControl<Text>("PTxt").text = n + "%";
-        GetControl<Text>("number").text = mey + "%";
+        DataSys.ChallengeProgress(out int now, out int next);
+        GetControl<Text>("PTxt").text = now + "%";
+        GetControl<Text>("number").text = next + "%";
         GetControl<Image>("ImgSilder").fillAmount = ((SingLeton<MainData>.Instance.GameData.ChallengeProgress - 1) % 10) / 10F;
-        int n2 = 1;
+        int level = 1;
         for (int i = 1; i < 7; i++)
         {
             for (int j = 1; j < 11; j++)
@@ -27,23 +27,23 @@ public class ChallengeOpenWnd2 : BaseWnd
                 Transform find = SelfTransform.Find("MainPanel/Scroll View/Viewport/Content/AreaBox" + i + "/Box" + j);
                 TransWay.DelateAllChild(find);
                 // Only the current level gets the active box; every earlier box is built idle.
-                if (n2 == SingLeton<MainData>.Instance.GameData.ChallengeProgress)
+                if (level == SingLeton<MainData>.Instance.GameData.ChallengeProgress)
                 {
                     // If the current level is above MaxLevel, the method returns without drawing
                     // it.
-                    if (n2 > SingLeton<MainData>.Instance.GameData.MaxLevel)
+                    if (level > SingLeton<MainData>.Instance.GameData.MaxLevel)
                     {
                         DKAdUtils.BannerHide();
                         return;
                     }
-                    GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/UIObj/BoxChallenge"));
-                    gameObject.transform.SetParent(find, false);
-                    gameObject.transform.localScale = Vector3.one;
-                    gameObject.name = n2.ToString();
-                    gameObject.GetComponent<Image>().sprite = Resources.Load<Sprite>("png/mecha-" + n2);
+                    GameObject box = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/UIObj/BoxChallenge"));
+                    box.transform.SetParent(find, false);
+                    box.transform.localScale = Vector3.one;
+                    box.name = level.ToString();
+                    box.GetComponent<Image>().sprite = Resources.Load<Sprite>("png/mecha-" + level);
                     // Always true here, so the loop stops at the current level and boxes after it
                     // are left empty.
-                    if (n2 == SingLeton<MainData>.Instance.GameData.ChallengeProgress)
+                    if (level == SingLeton<MainData>.Instance.GameData.ChallengeProgress)
                     {
                         DKAdUtils.BannerHide();
                         return;
@@ -51,13 +51,13 @@ public class ChallengeOpenWnd2 : BaseWnd
                 }
                 else
                 {
-                    GameObject gameObject2 = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/UIObj/BoxChallengeIdle"));
-                    gameObject2.transform.SetParent(find, false);
-                    gameObject2.transform.localScale = Vector3.one;
-                    gameObject2.name = n2.ToString();
-                    gameObject2.GetComponent<Image>().sprite = Resources.Load<Sprite>("png/mecha-" + n2);
+                    GameObject idleBox = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/UIObj/BoxChallengeIdle"));
+                    idleBox.transform.SetParent(find, false);
+                    idleBox.transform.localScale = Vector3.one;
+                    idleBox.name = level.ToString();
+                    idleBox.GetComponent<Image>().sprite = Resources.Load<Sprite>("png/mecha-" + level);
                 }
-                n2++;
+                level++;
             }
         }
         DKAdUtils.BannerHide();

@@ -19,8 +19,8 @@ public class DataSavaSys : MonoSingleton<DataSavaSys>
             return _path;
         }
     }
-    TimerCallBack localtime; 
-    TimerCallBack nettime; 
+    TimerCallBack localSaveCallBack; 
+    TimerCallBack netSaveCallBack; 
     LocalSave loadSave;
     TimeSave netSaveWay;
     void Start()
@@ -31,12 +31,12 @@ public class DataSavaSys : MonoSingleton<DataSavaSys>
 
     public void OpenSave()
     {
-        localtime = new TimerCallBack(LocalSaveWay);
-        nettime = new TimerCallBack(NetSaveWay);
+        localSaveCallBack = new TimerCallBack(LocalSaveWay);
+        netSaveCallBack = new TimerCallBack(NetSaveWay);
         // The local file is rewritten every 0.1 seconds and the account every 30 seconds, both
         // repeating.
-        Timer.CallBackOfIntervalTimer(0.1f, true, localtime);
-        Timer.CallBackOfIntervalTimer(30f, true, nettime);
+        Timer.CallBackOfIntervalTimer(0.1f, true, localSaveCallBack);
+        Timer.CallBackOfIntervalTimer(30f, true, netSaveCallBack);
     }
     public void StopSave()
     {
@@ -124,11 +124,11 @@ public class DataSavaSys : MonoSingleton<DataSavaSys>
         {
             newDic.Add(item.Key, item.Value.val);
         }
-        var netData = JsonMapper.ToJson(newDic);
-        if (netData.Contains("byTimes"))
-            data = DataAndJson.Json2Data(JsonMapper.ToObject<PlayerStrData>(netData));
+        var netJson = JsonMapper.ToJson(newDic);
+        if (netJson.Contains("byTimes"))
+            data = DataAndJson.Json2Data(JsonMapper.ToObject<PlayerStrData>(netJson));
         else
-            data = DataAndJson.OldJson2Data(JsonMapper.ToObject<PlayerStrData_Old>(netData));
+            data = DataAndJson.OldJson2Data(JsonMapper.ToObject<PlayerStrData_Old>(netJson));
         NetTime = TimeSys.GetTime(0, data);
 
         return data;

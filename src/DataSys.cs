@@ -588,13 +588,13 @@ public class DataSys
     /// <para>当前达到等级</para>
     /// </summary>
     /// <param name="index">成就类型</param>
-    /// <param name="sder">当前达到等级</param>
-    /// <param name="ns">目标等级</param>
+    /// <param name="achieveLevel">当前达到等级</param>
+    /// <param name="targetLevel">目标等级</param>
     /// <returns>返回面板 string</returns>
-    public static string SetAchievementsilder(int index, int sder, out int ns, out int maxlevel, out bool isFull)
+    public static string SetAchievementsilder(int index, int achieveLevel, out int targetLevel, out int maxlevel, out bool isFull)
     {
         int nextLevel = 0;
-        int maxlevel4 = 0;
+        int tierCount = 0;
         isFull = false;
         string s_end = "";
         switch (index)
@@ -602,9 +602,9 @@ public class DataSys
             //1
             case 1:
                 {
-                    // sder is the current achievement tier; past the last listed tier isFull is
+                    // achieveLevel is the current achievement tier; past the last listed tier isFull is
                     // set and the last goal is kept.
-                    switch (sder)
+                    switch (achieveLevel)
                     {
                         case 1:
                             nextLevel = 3;
@@ -640,12 +640,12 @@ public class DataSys
                     }
                 }
                 s_end = LanguageSys.GetLanguage(30) + nextLevel + LanguageSys.GetLanguage(31) + LanguageSys.GetLanguage(32);
-                maxlevel4 = 9;
+                tierCount = 9;
                 break;
             //2
             case 2:
                 {
-                    switch (sder)
+                    switch (achieveLevel)
                     {
                         case 1:
                             nextLevel = 500;
@@ -665,7 +665,7 @@ public class DataSys
                             break;
                     }
                 }
-                maxlevel4 = 4;
+                tierCount = 4;
                 s_end = LanguageSys.GetLanguage(33) + nextLevel + LanguageSys.GetLanguage(34) +
                     LanguageSys.GetLanguage(35);
 
@@ -673,7 +673,7 @@ public class DataSys
             //3
             case 3:
                 {
-                    switch (sder)
+                    switch (achieveLevel)
                     {
                         case 1:
                             nextLevel = 500;
@@ -693,14 +693,14 @@ public class DataSys
                             break;
                     }
                 }
-                maxlevel4 = 4;
+                tierCount = 4;
                 s_end = LanguageSys.GetLanguage(36) + nextLevel + LanguageSys.GetLanguage(34) +
                     LanguageSys.GetLanguage(35);
                 break;
             //4
             case 4:
                 {
-                    switch (sder)
+                    switch (achieveLevel)
                     {
                         case 1:
                             nextLevel = 3;
@@ -720,14 +720,14 @@ public class DataSys
                             break;
                     }
                 }
-                maxlevel4 = 4;
+                tierCount = 4;
                 s_end = LanguageSys.GetLanguage(38) + nextLevel + LanguageSys.GetLanguage(39);
 
                 break;
             //5
             case 5:
                 {
-                    switch (sder)
+                    switch (achieveLevel)
                     {
                         case 1:
                             nextLevel = 10;
@@ -750,13 +750,13 @@ public class DataSys
                             break;
                     }
                 }
-                maxlevel4 = 5;
+                tierCount = 5;
                 s_end = LanguageSys.GetLanguage(40) + LanguageSys.GetLanguage(41) + nextLevel + LanguageSys.GetLanguage(42);
                 break;
             //6
             case 6:
                 {
-                    switch (sder)
+                    switch (achieveLevel)
                     {
                         case 1:
                             nextLevel = 1;
@@ -776,14 +776,14 @@ public class DataSys
                             break;
                     }
                 }
-                maxlevel4 = 4;
+                tierCount = 4;
                 s_end = LanguageSys.GetLanguage(43) + nextLevel + LanguageSys.GetLanguage(37);
 
                 break;
             //7
             case 7:
                 {
-                    switch (sder)
+                    switch (achieveLevel)
                     {
                         case 1:
                             nextLevel = 10;
@@ -806,14 +806,14 @@ public class DataSys
                             break;
                     }
                 }
-                maxlevel4 = 5;
+                tierCount = 5;
                 s_end = LanguageSys.GetLanguage(44) + nextLevel;
 
                 break;
             //8
             case 8:
                 {
-                    switch (sder)
+                    switch (achieveLevel)
                     {
 
                         case 1:
@@ -835,12 +835,12 @@ public class DataSys
 
                     }
                 }
-                maxlevel4 = 4;
+                tierCount = 4;
                 s_end = LanguageSys.GetLanguage(45) + nextLevel + LanguageSys.GetLanguage(46);
                 break;
         }
-        ns = nextLevel;
-        maxlevel = maxlevel4;
+        targetLevel = nextLevel;
+        maxlevel = tierCount;
         return s_end;
     }
     /// <summary>

@@ -7,9 +7,9 @@ using UnityEngine.UI;
 /// </summary>
 public class DiamondBankWnd : BaseWnd
 {
-    private int mey;
+    private int money;
 
-    private int _n;
+    private int _moneyNumber;
 
     private int n;
     /// <summary>
@@ -48,7 +48,7 @@ public class DiamondBankWnd : BaseWnd
 
     private void EventBtnOnClick()
     {
-        if ( _n == -1)
+        if ( _moneyNumber == -1)
         {
             MonoSingleton<NetSys>.Instance.RedCash(str1,str2,str3);
         }
@@ -56,24 +56,24 @@ public class DiamondBankWnd : BaseWnd
         {
             // The "n" format adds thousands separators and two decimals, so 1500 is sent as
             // "1,500.00".
-            MonoSingleton<NetSys>.Instance.DmdCashCoin(mey.ToString("n"), str1, str2, str3);
+            MonoSingleton<NetSys>.Instance.DmdCashCoin(money.ToString("n"), str1, str2, str3);
         }
     }
 
 
     /// <summary>
-    /// SetMoneyNumber has to be called before the button is used, because _n defaults to 0 and 0
+    /// SetMoneyNumber has to be called before the button is used, because _moneyNumber defaults to 0 and 0
     /// would take the coin path.
     /// </summary>
     public void SetMoneyNumber(int n)
     {
-        mey = n;
-        _n = n;
+        money = n;
+        _moneyNumber = n;
         if (n == -1)
         {
             // Converting the float balance to int cuts off the fractional part, so 12.9 becomes
             // 12.
-            mey = (int)float.Parse(MonoSingleton<NetSys>.Instance.userInfo.hongbao, System.Globalization.CultureInfo.InvariantCulture);
+            money = (int)float.Parse(MonoSingleton<NetSys>.Instance.userInfo.hongbao, System.Globalization.CultureInfo.InvariantCulture);
         }
         GetControl<Text>("TxtDrawa").text = "提现金额：" + (n == -1 ? float.Parse(MonoSingleton<NetSys>.Instance.userInfo.hongbao, System.Globalization.CultureInfo.InvariantCulture) : n) + "元";
     }

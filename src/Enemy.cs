@@ -171,11 +171,11 @@ public class Enemy : MonoBehaviour
     private char olddata1;
     private char olddata2;
     private char olddata3;
-    private char[] charags;
+    private char[] hpChars;
 
     void ShowHP()
     {
-        BigIntegers.GetExpdent(Hp, out var lenght, out var data1, out var data2, out var data3, out charags);
+        BigIntegers.GetExpdent(Hp, out var lenght, out var data1, out var data2, out var data3, out hpChars);
 
         // Skips the text update when the compact digits have not changed; the old values come only
         // from InitShowHP.
@@ -184,7 +184,7 @@ public class Enemy : MonoBehaviour
             return;
         }
 
-        gameObject.transform.Find("BoxBast/HPTxt").GetComponent<Text>().text = BigIntegers.GetMinStr(charags);
+        gameObject.transform.Find("BoxBast/HPTxt").GetComponent<Text>().text = BigIntegers.GetMinStr(hpChars);
     }
 
     /// <summary>
@@ -192,7 +192,7 @@ public class Enemy : MonoBehaviour
     /// </summary>
     public void InitShowHP()
     {
-        BigIntegers.GetExpdent(Hp, out oldlenght, out olddata1, out olddata2, out olddata3, out charags);
-        gameObject.transform.Find("BoxBast/HPTxt").GetComponent<Text>().text = BigIntegers.GetMinStr(charags);
+        BigIntegers.GetExpdent(Hp, out oldlenght, out olddata1, out olddata2, out olddata3, out hpChars);
+        gameObject.transform.Find("BoxBast/HPTxt").GetComponent<Text>().text = BigIntegers.GetMinStr(hpChars);
     }
 }

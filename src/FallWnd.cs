@@ -36,7 +36,7 @@ public class FallWnd : BaseWnd
 
         DKListener.VideoAdsCompletedEvent += OnVideoAdsCompletedHandler;
 
-        he = OnVideoAdsCompletedHandler;
+        adCompletedHandler = OnVideoAdsCompletedHandler;
         if (DKVideoAds.IsReady())
         {
             DKVideoAds.Show();
@@ -53,8 +53,8 @@ public class FallWnd : BaseWnd
     {
         DKVideoAds.Load();
         adAction.Invoke();
-        DKListener.VideoAdsCompletedEvent -= he;
-        he = null;
+        DKListener.VideoAdsCompletedEvent -= adCompletedHandler;
+        adCompletedHandler = null;
     }
 
     private void PlayAD(int i)
@@ -62,12 +62,12 @@ public class FallWnd : BaseWnd
         // 0 is taken as a finished video; any other code only unsubscribes without rewarding.
         if (i == 0)
         {
-            DKListener.VideoAdsCompletedEvent -= he;
+            DKListener.VideoAdsCompletedEvent -= adCompletedHandler;
             adAction.Invoke();
         }
         else
         {
-            DKListener.VideoAdsCompletedEvent -= he;
+            DKListener.VideoAdsCompletedEvent -= adCompletedHandler;
         }
     }
 }

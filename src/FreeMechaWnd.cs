@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// </summary>
 public class FreeMechaWnd : BaseWnd
 {
-    private uint n;
+    private uint level;
 
     private DKListener.NativeReceivedHandler handler;
     public override void Initial()
@@ -21,7 +21,7 @@ public class FreeMechaWnd : BaseWnd
 
     public override void InitModel()
     {
-        n =(uint) DataSys.MacheLevel();
+        level =(uint) DataSys.MacheLevel();
         handler = new DKListener.NativeReceivedHandler(ShowReceiveAD);
         // The handler removes itself after the first callback or when the window closes, so it is
         // re-added each time the window opens.
@@ -44,12 +44,12 @@ public class FreeMechaWnd : BaseWnd
     {
         GetControl<Text>("lgTxt147").text = LanguageSys.GetLanguage(147) + BigIntegers.GetStr(new System.Numerics.BigInteger(SingLeton<MainData>.Instance.PlayerDataDmdCoin)) + "<color=#F5E945>≈" +
             (MonoSingleton<NetSys>.Instance.userInfo == null ? "0" : Mathf.Max(0, SingLeton<MainData>.Instance.PlayerDataDmdCoin * float.Parse(MonoSingleton<NetSys>.Instance.userInfo.coincashratio, System.Globalization.CultureInfo.InvariantCulture)).ToString("f2")) + "元</color>";
-        GetControl<Image>("MechaBG").sprite = Resources.Load<Sprite>("png/mecha-" + n);
+        GetControl<Image>("MechaBG").sprite = Resources.Load<Sprite>("png/mecha-" + level);
     }
 
     private void GetMache()
     {
-        MonoSingleton<GameControl>.Instance.AddFighter(n);
+        MonoSingleton<GameControl>.Instance.AddFighter(level);
         Close();
     }
 

@@ -61,15 +61,15 @@ public class GameControl : MonoSingleton<GameControl>
     }
     public void StateOpenWnd(Action e, int tipsn)
     {
-        void func() { e(); }
+        void RunAction() { e(); }
         // The callback is handed to the login window only when tipsn is 2.
-        void func1() { SingLeton<WindowSys>.Instance.OpenWnd<YKDLWnd>(); SingLeton<WindowSys>.Instance.GetWnd<YKDLWnd>().Refresh(tipsn, tipsn == 2 ? e : null); }
+        void OpenLoginWnd() { SingLeton<WindowSys>.Instance.OpenWnd<YKDLWnd>(); SingLeton<WindowSys>.Instance.GetWnd<YKDLWnd>().Refresh(tipsn, tipsn == 2 ? e : null); }
         // Only a guest on the Chinese build, with isBeVersion set and WeChat available, sees the
         // login window; everyone else runs e at once.
         if (MonoSingleton<NetSys>.Instance.userInfo == null && LanguageSys.isChineseVersion && MonoSingleton<NetSys>.Instance.isBeVersion && DKWeChatUtils.Available())
-            func1();
+            OpenLoginWnd();
         else
-            func();
+            RunAction();
     }
     GameObject NetLoding;
     public void OpenNetLoading()

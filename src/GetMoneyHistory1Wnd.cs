@@ -68,13 +68,13 @@ public class GetMoneyHistory1Wnd : BaseWnd
             NullBox(i, i < list_History.Count);
         }
         // Only the newest 5 records fit the boxes; the newest goes to box 0.
-        for (int num = Mathf.Max(0, list_History.Count - 5); num < list_History.Count; num++)
-            SetMoneyBox(list_History.Count - 1 - num, list_History[num].PyChanel, list_History[num].Time, list_History[num].Coin, list_History[num].status, list_History[num].log);
+        for (int i = Mathf.Max(0, list_History.Count - 5); i < list_History.Count; i++)
+            SetMoneyBox(list_History.Count - 1 - i, list_History[i].PyChanel, list_History[i].Time, list_History[i].Coin, list_History[i].status, list_History[i].log);
     }
 
     private void SetMoneyBox(int index, int PyChanel, string Time, int Coin, int status, string log)
     {
-        Transform transform = List_ViewBox[index];
+        Transform box = List_ViewBox[index];
         // Any channel other than 0 or 1 keeps the previous record's StrType.
         switch (PyChanel)
         {
@@ -91,9 +91,9 @@ public class GetMoneyHistory1Wnd : BaseWnd
         // status adds an unreviewed line and the log.
         StrWarn =status == 1 ? txt48 + Coin + txtend48 : status == 0 ? txt48 + Coin + txtend48 + txtLF + txt30 + "未通过审核" + txtend + txt30Log + log + txtend : txt48 + Coin + txtend48 + txtLF + txt30 + "未审核" + txtend + txt30Log + log + txtend;
 
-        transform.Find("TxtType").GetComponent<Text>().text = StrType;
-        transform.Find("TxtTime").GetComponent<Text>().text = StrTime;
-        transform.Find("TxtWarn").GetComponent<Text>().text = StrWarn;
+        box.Find("TxtType").GetComponent<Text>().text = StrType;
+        box.Find("TxtTime").GetComponent<Text>().text = StrTime;
+        box.Find("TxtWarn").GetComponent<Text>().text = StrWarn;
     }
 
     private void NullBox(int index, bool ison)

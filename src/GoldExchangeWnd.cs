@@ -26,29 +26,29 @@ public class GoldExchangeWnd : BaseWnd
         // stops it, on top of the normal single-click step.
         addtrigger= GetControl<Button>("Add").gameObject.AddComponent<UnityEngine.EventSystems.EventTrigger>();
         addtrigger.triggers =new List<UnityEngine.EventSystems.EventTrigger.Entry>(); 
-        UnityEngine.EventSystems.EventTrigger.Entry entry = new UnityEngine.EventSystems.EventTrigger.Entry();
-        entry.eventID = UnityEngine.EventSystems.EventTriggerType.PointerDown;
-        entry.callback = new UnityEngine.EventSystems.EventTrigger.TriggerEvent();
-        entry.callback.AddListener(OpenLongOnClick);
-        addtrigger.triggers.Add(entry);
-        UnityEngine.EventSystems.EventTrigger.Entry entry2 = new UnityEngine.EventSystems.EventTrigger.Entry();
-        entry2.eventID = UnityEngine.EventSystems.EventTriggerType.PointerUp;
-        entry2.callback = new UnityEngine.EventSystems.EventTrigger.TriggerEvent();
-        entry2.callback.AddListener(StopLongOnClick);
-        addtrigger.triggers.Add(entry2);
+        UnityEngine.EventSystems.EventTrigger.Entry addDownEntry = new UnityEngine.EventSystems.EventTrigger.Entry();
+        addDownEntry.eventID = UnityEngine.EventSystems.EventTriggerType.PointerDown;
+        addDownEntry.callback = new UnityEngine.EventSystems.EventTrigger.TriggerEvent();
+        addDownEntry.callback.AddListener(OpenLongOnClick);
+        addtrigger.triggers.Add(addDownEntry);
+        UnityEngine.EventSystems.EventTrigger.Entry addUpEntry = new UnityEngine.EventSystems.EventTrigger.Entry();
+        addUpEntry.eventID = UnityEngine.EventSystems.EventTriggerType.PointerUp;
+        addUpEntry.callback = new UnityEngine.EventSystems.EventTrigger.TriggerEvent();
+        addUpEntry.callback.AddListener(StopLongOnClick);
+        addtrigger.triggers.Add(addUpEntry);
 
          subtrigger= GetControl<Button>("Sub").gameObject.AddComponent<UnityEngine.EventSystems.EventTrigger>();
         subtrigger.triggers =new List<UnityEngine.EventSystems.EventTrigger.Entry>(); 
-        UnityEngine.EventSystems.EventTrigger.Entry entr3 = new UnityEngine.EventSystems.EventTrigger.Entry();
-        entr3.eventID = UnityEngine.EventSystems.EventTriggerType.PointerDown;
-        entr3.callback = new UnityEngine.EventSystems.EventTrigger.TriggerEvent();
-        entr3.callback.AddListener(OpenLongOnClickSub);
-        subtrigger.triggers.Add(entr3);
-        UnityEngine.EventSystems.EventTrigger.Entry entr4 = new UnityEngine.EventSystems.EventTrigger.Entry();
-        entr4.eventID = UnityEngine.EventSystems.EventTriggerType.PointerUp;
-        entr4.callback = new UnityEngine.EventSystems.EventTrigger.TriggerEvent();
-        entr4.callback.AddListener(StopLongOnClickSub);
-        subtrigger.triggers.Add(entr4);
+        UnityEngine.EventSystems.EventTrigger.Entry subDownEntry = new UnityEngine.EventSystems.EventTrigger.Entry();
+        subDownEntry.eventID = UnityEngine.EventSystems.EventTriggerType.PointerDown;
+        subDownEntry.callback = new UnityEngine.EventSystems.EventTrigger.TriggerEvent();
+        subDownEntry.callback.AddListener(OpenLongOnClickSub);
+        subtrigger.triggers.Add(subDownEntry);
+        UnityEngine.EventSystems.EventTrigger.Entry subUpEntry = new UnityEngine.EventSystems.EventTrigger.Entry();
+        subUpEntry.eventID = UnityEngine.EventSystems.EventTriggerType.PointerUp;
+        subUpEntry.callback = new UnityEngine.EventSystems.EventTrigger.TriggerEvent();
+        subUpEntry.callback.AddListener(StopLongOnClickSub);
+        subtrigger.triggers.Add(subUpEntry);
     }
     public override void InitModel()
     {
@@ -115,13 +115,13 @@ public class GoldExchangeWnd : BaseWnd
     void OpenLongOnClick(UnityEngine.EventSystems.BaseEventData eventData)
     {
     
-        onclick=   Timer.DelayCallBack(0.2f,true,OpenLongOnClick);
+        addDelayTimer=   Timer.DelayCallBack(0.2f,true,OpenLongOnClick);
     }
-    TimerEvent onclick;
-    TimerEvent  evet;
+    TimerEvent addDelayTimer;
+    TimerEvent  addRepeatTimer;
     void OpenLongOnClick(object[] objs)
     {
-     evet=  Timer.CallBackOfIntervalTimer(0.01f,true,Add);
+     addRepeatTimer=  Timer.CallBackOfIntervalTimer(0.01f,true,Add);
     }
       /// <summary>
       /// Stops both the pending delay and the repeat, since release may come before or after the
@@ -129,13 +129,13 @@ public class GoldExchangeWnd : BaseWnd
       /// </summary>
       void StopLongOnClick(UnityEngine.EventSystems.BaseEventData eventData)
     {
-        if(onclick!=null)
+        if(addDelayTimer!=null)
        {
-          Timer.DestroyTimer(onclick);
+          Timer.DestroyTimer(addDelayTimer);
        }
-         if(evet!=null)
+         if(addRepeatTimer!=null)
        {
-          Timer.DestroyTimer(evet);
+          Timer.DestroyTimer(addRepeatTimer);
        }
      
     }
@@ -143,23 +143,23 @@ public class GoldExchangeWnd : BaseWnd
      void OpenLongOnClickSub(UnityEngine.EventSystems.BaseEventData eventData)
     {
     
-        subevet=   Timer.DelayCallBack(0.2f,true,OpenLongOnClickSub);
+        subDelayTimer=   Timer.DelayCallBack(0.2f,true,OpenLongOnClickSub);
     }
-    TimerEvent subOnclick;
-    TimerEvent  subevet;
+    TimerEvent subRepeatTimer;
+    TimerEvent  subDelayTimer;
     void OpenLongOnClickSub(object[] objs)
     {
-     subOnclick=  Timer.CallBackOfIntervalTimer(0.01f,true,Sub);
+     subRepeatTimer=  Timer.CallBackOfIntervalTimer(0.01f,true,Sub);
     }
       void StopLongOnClickSub(UnityEngine.EventSystems.BaseEventData eventData)
     {
-        if(subOnclick!=null)
+        if(subRepeatTimer!=null)
        {
-          Timer.DestroyTimer(subOnclick);
+          Timer.DestroyTimer(subRepeatTimer);
        }
-         if(subevet!=null)
+         if(subDelayTimer!=null)
        {
-          Timer.DestroyTimer(subevet);
+          Timer.DestroyTimer(subDelayTimer);
        }
      
     }

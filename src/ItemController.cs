@@ -9,7 +9,7 @@ public class ItemController : MonoBehaviour, IDragHandler, IEndDragHandler, IBeg
     /// </summary>
     [HideInInspector]
     Transform parent;
-    Vector2 _trans;
+    Vector2 _startPosition;
     /// <summary>
     /// 处理拖拽移动
     /// </summary>
@@ -28,7 +28,7 @@ public class ItemController : MonoBehaviour, IDragHandler, IEndDragHandler, IBeg
 
     public void OnBeginDrag(PointerEventData eventData)
     {
-        _trans = transform.GetComponent<RectTransform>().anchoredPosition;
+        _startPosition = transform.GetComponent<RectTransform>().anchoredPosition;
 
         parent = transform.parent;
 

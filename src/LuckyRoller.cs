@@ -63,11 +63,11 @@ public class LuckyRoller : MonoBehaviour
             // Blocks further clicks until the tween's OnComplete resets it.
             _isPause = false;
 
-            int num = 0;
+            int angle = 0;
             int rotNum = GetRandPersonalityType(weight, 100);
             // rotNum 2 gives 10*360 + 120 = 3720 degrees. FastBeyond360 keeps the full turns.
-            num = _cyclesNum * 360 + rotNum * 60;
-            _dial.DORotate(new Vector3(0, 0, num), _duration, RotateMode.FastBeyond360).SetEase(Ease.OutCubic).OnComplete
+            angle = _cyclesNum * 360 + rotNum * 60;
+            _dial.DORotate(new Vector3(0, 0, angle), _duration, RotateMode.FastBeyond360).SetEase(Ease.OutCubic).OnComplete
                 (
                 () =>
                 {

@@ -83,9 +83,9 @@ public class MainWnd : BaseWnd
     void AniSideEdge(bool isview)
     {
         // The menu slides between two fixed local positions: shown at 570, hidden at 1077.
-        var pos = SelfTransform.Find("MainPanel/RightArea");
-        (isview ? pos.GetComponent<RectTransform>().DOLocalMoveX(570, 0.3f, true) :
-        pos.GetComponent<RectTransform>().DOLocalMoveX(1077, 0.3f, true)).SetUpdate(true);
+        var rightArea = SelfTransform.Find("MainPanel/RightArea");
+        (isview ? rightArea.GetComponent<RectTransform>().DOLocalMoveX(570, 0.3f, true) :
+        rightArea.GetComponent<RectTransform>().DOLocalMoveX(1077, 0.3f, true)).SetUpdate(true);
 
     }
 

@@ -466,12 +466,12 @@ public class NetSys : MonoSingleton<NetSys>
     /// <summary>
     /// 增加钻石
     /// </summary>
-    /// <param name="date"></param>
-    public void DmdGet(float date, Action e)
+    /// <param name="amount"></param>
+    public void DmdGet(float amount, Action e)
     {
         // The float is sent as text, and int.Parse below throws for values with a fraction, for
         // example 2.5, before any request goes out.
-        string coins = date.ToString();
+        string coins = amount.ToString();
         string refreshday = userInfo.refreshday;
         // A new GUID in brace format is sent with every earn request, so two identical requests
         // still carry different rval values.

@@ -70,18 +70,18 @@ public class NewWnd : BaseWnd
     /// </summary>
     void AniPlay(Transform trans1)
     {
-        var trans2 = UnityEngine.Object.Instantiate(trans1.gameObject);
-        trans2.transform.SetParent(trans1.parent, false);
-        trans2.transform.position = trans1.transform.position;
+        var clone = UnityEngine.Object.Instantiate(trans1.gameObject);
+        clone.transform.SetParent(trans1.parent, false);
+        clone.transform.position = trans1.transform.position;
 
         Sequence s = DOTween.Sequence();
         s.Insert(0, trans1.DOLocalMoveX(250f, 0));
-        s.Insert(0, trans2.transform.DOLocalMoveX(-250f, 0));
+        s.Insert(0, clone.transform.DOLocalMoveX(-250f, 0));
 
         s.Insert(0, trans1.DOLocalMoveX(0, 0.2f));
-        s.Insert(0, trans2.transform.DOLocalMoveX(0, 0.2f).OnComplete(() =>
+        s.Insert(0, clone.transform.DOLocalMoveX(0, 0.2f).OnComplete(() =>
         {
-            UnityEngine.Object.Destroy(trans2.gameObject);
+            UnityEngine.Object.Destroy(clone.gameObject);
             SingLeton<MusicMgr>.Instance.PlaySound(MusicStr.Sound_Blend, false);
             MonoSingleton<Package>.Instance.PlayEffect(trans1, "particle_mergeWnd1");
             MonoSingleton<Package>.Instance.PlayEffect(trans1, "particle_mergeWnd2");

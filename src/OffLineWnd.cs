@@ -28,15 +28,15 @@ public class OffLineWnd : BaseWnd
     {
         GetCoin(2);
     }
-    private void GetCoin(int i)
+    private void GetCoin(int multiple)
     {
         Close();
-        Effect(i);
+        Effect(multiple);
     }
     System.Numerics.BigInteger coin;
-    void Effect(int i)
+    void Effect(int multiple)
     {
-        MonoSingleton<UICurrencyCollect>.Instance.Paly(E_TipsAni.Coin, SelfTransform, coin * i, true);
+        MonoSingleton<UICurrencyCollect>.Instance.Paly(E_TipsAni.Coin, SelfTransform, coin * multiple, true);
         coin = 0;
     }
     /// <summary>

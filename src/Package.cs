@@ -20,7 +20,7 @@ public class Package : MonoSingleton<Package>
     Dictionary<Vector2, Transform> Dic_Package2;
     Vector2 _distbin;
     GameObject Light;
-    private AreaDate[] ags;
+    private AreaDate[] areaDates;
 
     public int FourBoxNum = 0;
     public int SingLetonBox = 0;
@@ -280,10 +280,10 @@ public class Package : MonoSingleton<Package>
     /// <returns></returns>
     public bool AddFighter(Transform trans, int index)
     {
-        int num = 0;
+        int slotIndex = 0;
         foreach (var v in Dic_Package1)
         {
-            if (index == num)
+            if (index == slotIndex)
             {
                 trans.SetParent(v.Value);
                 trans.localPosition = Vector3.zero;
@@ -294,11 +294,11 @@ public class Package : MonoSingleton<Package>
                 return true;
             }
 
-            num++;
+            slotIndex++;
         }
         foreach (var v in Dic_Package2)
         {
-            if (index == num)
+            if (index == slotIndex)
             {
                 trans.SetParent(v.Value);
                 trans.localPosition = Vector3.zero;
@@ -308,7 +308,7 @@ public class Package : MonoSingleton<Package>
                 trans.localScale = new Vector3(1.1f, 1.1f, 1.1f);
                 return true;
             }
-            num++;
+            slotIndex++;
         }
         return false;
     }
@@ -318,13 +318,13 @@ public class Package : MonoSingleton<Package>
     /// </summary>
     public void SavePackageData()
     {
-        ags = new AreaDate[15];
+        areaDates = new AreaDate[15];
         int i = 0;
         foreach (var v in Dic_Package1)
         {
             if (v.Value.childCount > 0 && v.Value.GetChild(0).tag != Tags.Gift)
             {
-                ags[i].Level = v.Value.GetChild(0).GetComponent<Attack>().Level;
+                areaDates[i].Level = v.Value.GetChild(0).GetComponent<Attack>().Level;
             }
             i++;
         }
@@ -335,7 +335,7 @@ public class Package : MonoSingleton<Package>
                 // Occupied battle slots are dimmed to 60% alpha. Empty ones are shown at full
                 // alpha.
                 v.Value.GetComponent<Image>().color = new Color(1, 1, 1, 0.6f);
-                ags[i].Level = v.Value.GetChild(0).GetComponent<Attack>().Level;
+                areaDates[i].Level = v.Value.GetChild(0).GetComponent<Attack>().Level;
             }
             else
             {
@@ -343,7 +343,7 @@ public class Package : MonoSingleton<Package>
             }
             i++;
         }
-        SingLeton<MainData>.Instance.GameData.areaDates = ags;
+        SingLeton<MainData>.Instance.GameData.areaDates = areaDates;
     }
     /// <summary>
     /// 初始化背包数据
@@ -421,11 +421,11 @@ public class Package : MonoSingleton<Package>
     }
     public GameObject PlayEffect(Transform trans, string str)
     {
-        GameObject obj = Instantiate(Resources.Load<GameObject>("Prefabs/PDEffect/" + str));
-        obj.transform.SetParent(GameObject.Find("Canvas").transform, false);
-        obj.transform.position = trans.position;
-        obj.GetComponent<SeventyOneSquared.PDUnity>().reset();
-        return obj;
+        GameObject effect = Instantiate(Resources.Load<GameObject>("Prefabs/PDEffect/" + str));
+        effect.transform.SetParent(GameObject.Find("Canvas").transform, false);
+        effect.transform.position = trans.position;
+        effect.GetComponent<SeventyOneSquared.PDUnity>().reset();
+        return effect;
     }
 
     #region Fuse
@@ -514,17 +514,17 @@ public class Package : MonoSingleton<Package>
     /// <param name="isfire"></param>
     private void AniPlay(Transform trans1, CallBack e, bool isfire)
     {
-        GameObject trans2 = Instantiate(trans1.gameObject);
-        trans2.transform.SetParent(trans1.parent, false);
-        trans2.transform.position = trans1.transform.position;
+        GameObject clone = Instantiate(trans1.gameObject);
+        clone.transform.SetParent(trans1.parent, false);
+        clone.transform.position = trans1.transform.position;
         Sequence sequence = DOTween.Sequence();
         sequence.Insert(0, trans1.DOLocalMoveX(-100, 0.17f));
-        sequence.Insert(0, trans2.transform.DOLocalMoveX(100, 0.17f));
-        sequence.Insert(0.17f, trans2.transform.DOLocalMoveX(0, 0.1f));
+        sequence.Insert(0, clone.transform.DOLocalMoveX(100, 0.17f));
+        sequence.Insert(0.17f, clone.transform.DOLocalMoveX(0, 0.1f));
         sequence.Insert(0.17f, trans1.DOLocalMoveX(0, 0.1f).OnComplete(() =>
         {
             SingLeton<MusicMgr>.Instance.PlaySound(MusicStr.Sound_Blend, false, 1f);
-            Destroy(trans2.gameObject);
+            Destroy(clone.gameObject);
             e(trans1);
             BlendBoxAnim(trans1);
         }));

@@ -57,10 +57,10 @@ public class RedEnvelopeWnd : BaseWnd
 
 	private void View()
 	{
-        // hongbao must contain a '.', otherwise array[1] throws.
-        string[] array = MonoSingleton<NetSys>.Instance.userInfo.hongbao.Split('.');
-		GetControl<Text>("MoneyTxt").text = array[0];
-		GetControl<Text>("MoneyTxtFloat").text = array[1];
+        // hongbao must contain a '.', otherwise moneyParts[1] throws.
+        string[] moneyParts = MonoSingleton<NetSys>.Instance.userInfo.hongbao.Split('.');
+		GetControl<Text>("MoneyTxt").text = moneyParts[0];
+		GetControl<Text>("MoneyTxtFloat").text = moneyParts[1];
 		GetControl<Text>("TxtBtn").text = "邀请好友领取红包（" + _num.ToString() + "/5）";
 		// Index -1 fills slot 1 with the player's own avatar; invitees fill slots 2 to 5, at most
 		// four, because of the i >= 5 break.
@@ -72,17 +72,17 @@ public class RedEnvelopeWnd : BaseWnd
 			}
 			if (i == -1)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/UIObj/UserFG"));
-				gameObject.transform.SetParent(GetControl<Image>("AddPoint" + (i + 1)).transform, worldPositionStays: false);
-				SingLeton<GlobalMonoMgr>.Instance.StartCoroutine(MonoSingleton<NetTool>.Instance.GetImage(MonoSingleton<NetSys>.Instance.userInfo.avatarurl, gameObject.transform.Find("Mask/HandImg").GetComponent<Image>()));
+				GameObject userFG = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/UIObj/UserFG"));
+				userFG.transform.SetParent(GetControl<Image>("AddPoint" + (i + 1)).transform, worldPositionStays: false);
+				SingLeton<GlobalMonoMgr>.Instance.StartCoroutine(MonoSingleton<NetTool>.Instance.GetImage(MonoSingleton<NetSys>.Instance.userInfo.avatarurl, userFG.transform.Find("Mask/HandImg").GetComponent<Image>()));
 			}
 			else
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/UIObj/UserFG"));
-				gameObject.transform.SetParent(GetControl<Image>("AddPoint" + (i + 1)).transform, worldPositionStays: false);
+				GameObject userFG = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/UIObj/UserFG"));
+				userFG.transform.SetParent(GetControl<Image>("AddPoint" + (i + 1)).transform, worldPositionStays: false);
 				// Effect factor 0 for inactive entries, 1 otherwise.
-				gameObject.transform.Find("Mask/HandImg").GetComponent<Coffee.UIExtensions.UIEffect>().effectFactor = (list_userdata[i].inactive ? 0 : 1);
-				SingLeton<GlobalMonoMgr>.Instance.StartCoroutine(MonoSingleton<NetTool>.Instance.GetImage(list_userdata[i].Usersprite, gameObject.transform.Find("Mask/HandImg").GetComponent<Image>()));
+				userFG.transform.Find("Mask/HandImg").GetComponent<Coffee.UIExtensions.UIEffect>().effectFactor = (list_userdata[i].inactive ? 0 : 1);
+				SingLeton<GlobalMonoMgr>.Instance.StartCoroutine(MonoSingleton<NetTool>.Instance.GetImage(list_userdata[i].Usersprite, userFG.transform.Find("Mask/HandImg").GetComponent<Image>()));
 			}
 		}
 		GetControl<Image>("BubbleFaiger").gameObject.SetActive(GrayPoint != 0);

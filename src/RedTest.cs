@@ -80,16 +80,16 @@ public class RedTest : MonoSingleton<RedTest>
     }
     private bool TaskBox()
     {
-        int num = 0;
+        int claimedCount = 0;
         for (int i = 0; i < 6; i++)
         {
             // -1 is counted here. The box badge needs all six at -1 and BoxIson false.
             if (MainData.Instance.GameData.taskProgress[i] == -1)
             {
-                num += 1;
+                claimedCount += 1;
             }
         }
-        if (num == 6 && !MainData.Instance.GameData.BoxIson)
+        if (claimedCount == 6 && !MainData.Instance.GameData.BoxIson)
         {
             return true;
         }
@@ -98,20 +98,20 @@ public class RedTest : MonoSingleton<RedTest>
     private bool AchievementTrue()
     {
         float rate;
-        int achilevel, y, x;
+        int powerGoal, maxLevel, target;
         bool islast;
         // Checks the eight achievements, with i from 1 to 8 reading slots 0 to 7.
         for (int i = 1; i < 9; i++)
         {
             Achievemt achie = MainData.Instance.GameData.achievemtps[i - 1];
-            DataSys.SetAchievementsilder(i, achie.achilevel, out x, out y, out islast);
-            // When islast is set, reaching x never raises the badge.
-            if (achie.number >= x && !islast)
+            DataSys.SetAchievementsilder(i, achie.achilevel, out target, out maxLevel, out islast);
+            // When islast is set, reaching target never raises the badge.
+            if (achie.number >= target && !islast)
             {
                 return true;
             }
         }
-        DataSys.AchievementNeedData(out rate, out achilevel);
+        DataSys.AchievementNeedData(out rate, out powerGoal);
         if (rate >= 1)
         {
             return true;

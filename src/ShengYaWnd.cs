@@ -17,9 +17,9 @@ public class ShengYaWnd : BaseWnd
         });
 
         // Added in Initial, so the light effect is created once for the window.
-        var effect2 = MonoSingleton<Package>.Instance.PlayEffect(GetControl<Image>("Maxmecha").transform, "particle_light1").transform;
-        effect2.SetParent(GetControl<Image>("Maxmecha").transform, false);
-        effect2.localPosition = Vector3.zero;
+        var effect = MonoSingleton<Package>.Instance.PlayEffect(GetControl<Image>("Maxmecha").transform, "particle_light1").transform;
+        effect.SetParent(GetControl<Image>("Maxmecha").transform, false);
+        effect.localPosition = Vector3.zero;
     }
 
     public override void InitModel()
@@ -37,12 +37,12 @@ public class ShengYaWnd : BaseWnd
         GetControl<Text>("FireAllTxt").text = LanguageSys.GetLanguage(159) + fireAll.GetStr();
         // The exp ratio is truncated to whole percent before use, e.g. exp 57, needed 200 gives 28
         // then 0.28; this assumes ExpToUpLevel is not zero.
-        float ganny = (float)(SingLeton<MainData>.Instance.GameData.Exp * 100 / DataSys.ExpToUpLevel()) / 100f;
-        GetControl<Image>("ShengyaSlider").fillAmount = ganny;
+        float expRate = (float)(SingLeton<MainData>.Instance.GameData.Exp * 100 / DataSys.ExpToUpLevel()) / 100f;
+        GetControl<Image>("ShengyaSlider").fillAmount = expRate;
         GetControl<Image>("Maxmecha").sprite = Resources.Load<Sprite>("png/mecha-" + SingLeton<MainData>.Instance.GameData.MaxLevel);
         DataSys.GetRankSprite(GetControl<Text>("rankTxt"), GetControl<Image>("careericon"), GetControl<Text>("TxtCareer"), false);
 
         // Rank up is offered only once the bar is full.
-        GetControl<Button>("UpRankBtn").gameObject.SetActive(ganny >= 1);
+        GetControl<Button>("UpRankBtn").gameObject.SetActive(expRate >= 1);
     }
 }

@@ -26,10 +26,10 @@ public class SignView : MonoBehaviour
         {
             return;
         }
-        int num = DataSys.GetTimeInt(SignNumPrefs);
-        BigInteger dmd = Rewards[num % Rewards.Length] * (isDouble ? 2 : 1);
+        int signCount = DataSys.GetTimeInt(SignNumPrefs);
+        BigInteger dmd = Rewards[signCount % Rewards.Length] * (isDouble ? 2 : 1);
         DataSys.SaveStr(Sign.SignDataPrefs, DateTime.Now.ToString());
-        SingLeton<MainData>.Instance.GameData.Dic_PPrefsInt[SignNumPrefs] = num + 1;
+        SingLeton<MainData>.Instance.GameData.Dic_PPrefsInt[SignNumPrefs] = signCount + 1;
         MonoSingleton<UseTask>.Instance.BtnOnClick(TastType.E_DailyTast);
         MonoSingleton<UseTask>.Instance.EventAchievement(AchievementType.E_Daily);
         MonoSingleton<UICurrencyCollect>.Instance.Paly(E_TipsAni.Dmd, transform, dmd, true);
@@ -43,10 +43,10 @@ public class SignView : MonoBehaviour
     /// </summary>
     void Show()
     {
-        int num = DataSys.GetTimeInt(SignNumPrefs);
-        int signed = num % Rewards.Length;
+        int signCount = DataSys.GetTimeInt(SignNumPrefs);
+        int signed = signCount % Rewards.Length;
         // 今天刚签完第 7 天时整轮显示已签，明天再从第 1 天开始
-        if (signed == 0 && num > 0 && !SingLeton<Sign>.Instance.RedDot())
+        if (signed == 0 && signCount > 0 && !SingLeton<Sign>.Instance.RedDot())
         {
             signed = Rewards.Length;
         }

@@ -23,13 +23,13 @@ public class TaskWnd : BaseWnd
         {
             int n = i;
             SetAchievementMax(i, true);
-            SelfTransform.Find(str_1 + i + "/Button").GetComponent<Button>().onClick.AddListener(()=> { EventAchievement(n); });
+            SelfTransform.Find(achievementPath + i + "/Button").GetComponent<Button>().onClick.AddListener(()=> { EventAchievement(n); });
         }
         ViewAchievement(false);
         ViewTask(true);
         EventOnClick();
     }
-    string str_1 = "MainPanel/SVAchievement/Viewport/Content/Achievement";
+    string achievementPath = "MainPanel/SVAchievement/Viewport/Content/Achievement";
     public override void InitModel()
     {
         //任务
@@ -59,18 +59,18 @@ public class TaskWnd : BaseWnd
     void UpdataViewTask(int index, int progress)
     {
         //是否领取 进度
-        int num = SingLeton<MainData>.Instance.GameData.taskProgress[index - 1];
-        SetBtnGetAward(index, num >= progress);
-        SetTaskGoto(index, (num < progress) && (num > -1));
-        SetTrue2Dask(index, num == -1);
-        if (num == -1)
+        int current = SingLeton<MainData>.Instance.GameData.taskProgress[index - 1];
+        SetBtnGetAward(index, current >= progress);
+        SetTaskGoto(index, (current < progress) && (current > -1));
+        SetTrue2Dask(index, current == -1);
+        if (current == -1)
         {
             GetControl<Slider>("Slider" + index).transform.Find("BackGroundTxt").GetComponent<Text>().text = progress + "/" + progress;
             GetControl<Slider>("Slider" + index).value = 1;
             return;
         }
-        GetControl<Slider>("Slider" + index).value = (float)num / progress;
-        GetControl<Slider>("Slider" + index).transform.Find("BackGroundTxt").GetComponent<Text>().text = num + "/" + progress; ;
+        GetControl<Slider>("Slider" + index).value = (float)current / progress;
+        GetControl<Slider>("Slider" + index).transform.Find("BackGroundTxt").GetComponent<Text>().text = current + "/" + progress; ;
 
     }
     void TaskMaxSlider()
@@ -161,20 +161,20 @@ public class TaskWnd : BaseWnd
             Achievemt achievemtSole = SingLeton<MainData>.Instance.GameData.achievemtps[i - 1];
             SelfTransform.Find("MainPanel/SVAchievement/Viewport/Content/Achievement" + i + "/JBBG/TxtIndex").GetComponent<Image>().sprite =
                 Resources.Load<Sprite>("png/window-task-cup-" + achievemtSole.achilevel);//杯子图片
-            int n;
-            int n1;
-            int n2;
+            int maxLevel;
+            int diamond;
+            int power;
             bool ack;
             string Strtask;
             int Max;
-            Strtask = DataSys.SetAchievementsilder(i, achievemtSole.achilevel, out Max, out n, out ack);
-            SetAchievementMax(i, n < achievemtSole.achilevel);
-            DataSys.AchievenmtGetD(i, achievemtSole.achilevel, out n1, out n2);//奖励数量
-            SelfTransform.Find("MainPanel/SVAchievement/Viewport/Content/Achievement" + i + "/TrueArea/CoinTxtGroup/CoinTxt").GetComponent<Text>().text = "x" + n1.ToString();//完成奖励碎片数量钻石数量
-            SelfTransform.Find("MainPanel/SVAchievement/Viewport/Content/Achievement" + i + "/TrueArea/SuperTxtGroup/SuperTxt").GetComponent<Text>().text = "x" + n2.ToString();//完成奖励碎片数量钻石数量
-            bool Last = achievemtSole.number < Max && !(achievemtSole.number == -1);//成就是否未完成
-            SetAchievementBtnAndSilder(i, Last);//此处设定 成就未完成
-            if (n < achievemtSole.achilevel)//成就全部完成
+            Strtask = DataSys.SetAchievementsilder(i, achievemtSole.achilevel, out Max, out maxLevel, out ack);
+            SetAchievementMax(i, maxLevel < achievemtSole.achilevel);
+            DataSys.AchievenmtGetD(i, achievemtSole.achilevel, out diamond, out power);//奖励数量
+            SelfTransform.Find("MainPanel/SVAchievement/Viewport/Content/Achievement" + i + "/TrueArea/CoinTxtGroup/CoinTxt").GetComponent<Text>().text = "x" + diamond.ToString();//完成奖励碎片数量钻石数量
+            SelfTransform.Find("MainPanel/SVAchievement/Viewport/Content/Achievement" + i + "/TrueArea/SuperTxtGroup/SuperTxt").GetComponent<Text>().text = "x" + power.ToString();//完成奖励碎片数量钻石数量
+            bool unfinished = achievemtSole.number < Max && !(achievemtSole.number == -1);//成就是否未完成
+            SetAchievementBtnAndSilder(i, unfinished);//此处设定 成就未完成
+            if (maxLevel < achievemtSole.achilevel)//成就全部完成
             {
                 SetAchievementBtnAndSilder(i, true, true);
                 SetAchievementStr(i, Strtask);
@@ -190,10 +190,10 @@ public class TaskWnd : BaseWnd
     }
     void EventAchievement(int n)
     {
-        int Coin;
-        int Super;
-        DataSys.AchievenmtGetD(n, SingLeton<MainData>.Instance.GameData.achievemtps[n - 1].achilevel, out Super, out Coin);//奖励数量
-        MonoSingleton<UICurrencyCollect>.Instance.Paly(E_TipsAni.Dmd, SelfTransform, Super);
+        int power;
+        int diamond;
+        DataSys.AchievenmtGetD(n, SingLeton<MainData>.Instance.GameData.achievemtps[n - 1].achilevel, out diamond, out power);//奖励数量
+        MonoSingleton<UICurrencyCollect>.Instance.Paly(E_TipsAni.Dmd, SelfTransform, diamond);
         SingLeton<MainData>.Instance.GameData.achievemtps[n - 1].number = 0;
         SingLeton<MainData>.Instance.GameData.achievemtps[n - 1].achilevel = SingLeton<MainData>.Instance.GameData.achievemtps[n - 1].achilevel + 1;
 
@@ -202,17 +202,17 @@ public class TaskWnd : BaseWnd
                 Resources.Load<GameObject>("Prefabs/UIObj/PowerIcon"),
                     "Canvas/View/TaskWnd(Clone)/MainPanel/SVAchievement/AchievementMaxSlider/AchievementMaxBox", 1, () =>
                      {
-                         SingLeton<MainData>.Instance.GameData.PowerCoin = SingLeton<MainData>.Instance.GameData.PowerCoin + Coin;
+                         SingLeton<MainData>.Instance.GameData.PowerCoin = SingLeton<MainData>.Instance.GameData.PowerCoin + power;
                          Achievement();
                      });
     }
     void PowerSliderView()
     {
-        float TaskSlider;
-        int M;
-        DataSys.AchievementNeedData(out TaskSlider, out M);
-        GetControl<Image>("AchievementSlider").fillAmount = TaskSlider;
-        if (TaskSlider == 1)
+        float fill;
+        int next;
+        DataSys.AchievementNeedData(out fill, out next);
+        GetControl<Image>("AchievementSlider").fillAmount = fill;
+        if (fill == 1)
         {
             GetControl<Button>("AchievementMaxBox").onClick.RemoveListener(EventAchiBox);
             GetControl<Button>("AchievementMaxBox").onClick.AddListener(EventAchiBox);

@@ -142,11 +142,11 @@ public class UseTask : MonoSingleton<UseTask>
         // Throws if the stored text is not a parseable date.
         DateTime oldday = DateTime.Parse(DataSys.GetTimeStr("oldday"));
         DateTime newday = DateTime.Today;
-        bool bl1 = oldday.Year == newday.Year;
-        bool bl2 = oldday.Month == newday.Month;
-        bool bl3 = oldday.Day == newday.Day;
+        bool sameYear = oldday.Year == newday.Year;
+        bool sameMonth = oldday.Month == newday.Month;
+        bool sameDay = oldday.Day == newday.Day;
         // True only when the stored date falls on today's calendar day.
-        return bl1 && bl2 && bl3;
+        return sameYear && sameMonth && sameDay;
     }
 
 }

@@ -93,7 +93,7 @@ public class BattleRules : IDisposable
         Object.Destroy(gone.gameObject);
         GameFixture.Frames(1);
         EventCenter.Broadcast(EGameEvet.StopMap);
-        Assert.False((bool)typeof(CenterDown).GetField("Bool", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(gone));
+        Assert.False((bool)typeof(CenterDown).GetField("destroyWhenEmpty", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(gone));
     }
 
     [Fact]
