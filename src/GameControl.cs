@@ -61,7 +61,6 @@ public class GameControl : MonoSingleton<GameControl>
     }
     public void StateOpenWnd(Action e, int tipsn)
     {
-        void RunAction() { e(); }
         // The callback is handed to the login window only when tipsn is 2.
         void OpenLoginWnd() { SingLeton<WindowSys>.Instance.OpenWnd<YKDLWnd>(); SingLeton<WindowSys>.Instance.GetWnd<YKDLWnd>().Refresh(tipsn, tipsn == 2 ? e : null); }
         // Only a guest on the Chinese build, with isBeVersion set and WeChat available, sees the
@@ -69,7 +68,7 @@ public class GameControl : MonoSingleton<GameControl>
         if (MonoSingleton<NetSys>.Instance.userInfo == null && LanguageSys.isChineseVersion && MonoSingleton<NetSys>.Instance.isBeVersion && DKWeChatUtils.Available())
             OpenLoginWnd();
         else
-            RunAction();
+            e();
     }
     GameObject NetLoding;
     public void OpenNetLoading()
